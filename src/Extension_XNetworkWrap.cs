@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Binds static members of Extension.XNetwork into a Lua table named "XNetwork"; every entry point

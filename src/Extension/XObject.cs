@@ -33,7 +33,7 @@ namespace Extension
             go.transform.localPosition = target.transform.localPosition;
         }
 
-        public static Vector3 GetLocalPosition(GameObject go)
+        public static Vector3 GetLocalPosition(this GameObject go)
         {
             return go.transform.localPosition;
         }
@@ -81,7 +81,7 @@ namespace Extension
             go.SetActive(active);
         }
 
-        public static void SetVisible(GameObject go, bool visible)
+        public static void SetVisible(this GameObject go, bool visible)
         {
             Vector3 v = go.transform.localPosition;
             // Hides by pushing the object far along local z instead of deactivating it, so its

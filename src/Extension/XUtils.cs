@@ -4,7 +4,6 @@ using System.IO;
 using System.Security.Cryptography;
 using LuaInterface;
 using UnityEngine;
-using UnityEngine.UI;
 using Framework;
 
 namespace Extension

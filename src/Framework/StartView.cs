@@ -1,6 +1,5 @@
 using Framework;
 using UnityEngine;
-using UnityEngine.Android;
 
 namespace Framework
 {

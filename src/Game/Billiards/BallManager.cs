@@ -1,8 +1,6 @@
 using System;
 using DG.Tweening;
 using Framework;
-using Framework.Debugger;
-using Framework.Game;
 using Game.Engine;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -7,7 +7,7 @@ namespace Game.Billiards
     /// <summary>
     /// Turns the legal-target highlights and the selection effect on and off for every ball view.
     /// </summary>
-    public class BallsView : View, IMessage
+    public class BallsView : LuaView, IMessage
     {
         public Transform selecteffct;
         public BallView[] balls;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Game.Engine;
 using System.Collections.Generic;
 using Framework;
-using Framework.Debugger;
 using UnityEngine;
 
 namespace Game.Billiards
