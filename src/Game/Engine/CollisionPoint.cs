@@ -5,10 +5,9 @@ namespace Game.Engine
         private LogicalBall m_cBall;
 
         /// <summary>
-        /// base gets (dist, time) here, while BBCollisionPoint passes (time, dist); the argument
-        /// order differs.
+        /// base gets (time, dist), the order CollisionPoint takes and BBCollisionPoint passes.
         /// </summary>
-        public BallCollisionPoint(LogicalBall ball, float time, float dist) : base(dist, time)
+        public BallCollisionPoint(LogicalBall ball, float time, float dist) : base(time, dist)
         {
             m_cBall = ball;
         }

@@ -1,0 +1,62 @@
+// The host's part: plays the Unity player for the game's first scene. It builds what the scene
+// holds, steps frames on the engine stand-in and prints each change of the loading view.
+using System;
+using System.Globalization;
+using Framework;
+using UnityEngine;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+
+        // The first scene: the start object, the game root, the loading and start views, the camera.
+        new GameObject("AppStart").AddComponent<AppStart>();
+        new GameObject("Game").tag = "Game";
+
+        GameObject loading = new GameObject("LoadingView");
+        UILabel text = AddChild<UILabel>(loading, "LoadingText");
+        UIProgressBar bar = AddChild<UIProgressBar>(loading, "ProgressBar");
+        UILabel intro = AddChild<UILabel>(loading, "LbDownloadIntro");
+        AddChild<UILabel>(intro.gameObject, "Label");
+        loading.AddComponent<LoadingView>();
+
+        GameObject start = new GameObject("StartView");
+        AddChild<Transform>(start, "LoginBackground");
+        AddChild<Transform>(start, "LobbyBackground");
+        AddChild<Transform>(start, "MoreGameBackground");
+        start.AddComponent<StartView>();
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>().orthographic = true;
+
+        string lastText = null;
+        float lastValue = -1f;
+        EngineHost.RunUntil(() =>
+        {
+            if (text == null)
+            {
+                return true; // the loading view destroyed itself: the game is ready
+            }
+            if (text.text != lastText || bar.value != lastValue)
+            {
+                lastText = text.text;
+                lastValue = bar.value;
+                Console.WriteLine("[loading] {0} {1:0.000}", lastText, lastValue);
+            }
+            return false;
+        }, seconds);
+        Console.WriteLine(EngineHost.QuitRequested ? "Application.Quit" : "stopped after " + seconds + " s");
+        EngineHost.Reset();
+        return 0;
+    }
+
+    static T AddChild<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.GetComponent<T>() ?? child.AddComponent<T>();
+    }
+}

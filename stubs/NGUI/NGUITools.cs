@@ -1,0 +1,12 @@
+// Stand-in for NGUI's NGUITools (NGUI, not available here): the one helper the game calls.
+using UnityEngine;
+
+public static class NGUITools
+{
+    /// <summary>A random int from min to max, both included.</summary>
+    public static int RandomRange(int min, int max)
+    {
+        if (min >= max) return min;
+        return Random.Range(min, max + 1);
+    }
+}
