@@ -10,6 +10,7 @@ static class Program
     static int Main(string[] args)
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+        EngineHost.RealTime = true; // the unpacking thread and downloads run in real time
 
         // The first scene: the start object, the game root, the loading and start views, the camera.
         new GameObject("AppStart").AddComponent<AppStart>();
@@ -17,7 +18,7 @@ static class Program
 
         GameObject loading = new GameObject("LoadingView");
         UILabel text = AddChild<UILabel>(loading, "LoadingText");
-        UIProgressBar bar = AddChild<UIProgressBar>(loading, "ProgressBar");
+        AddChild<UIProgressBar>(loading, "ProgressBar");
         UILabel intro = AddChild<UILabel>(loading, "LbDownloadIntro");
         AddChild<UILabel>(intro.gameObject, "Label");
         loading.AddComponent<LoadingView>();
@@ -32,25 +33,24 @@ static class Program
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>().orthographic = true;
 
-        string lastText = null;
-        float lastValue = -1f;
-        EngineHost.RunUntil(() =>
-        {
-            if (text == null)
-            {
-                return true; // the loading view destroyed itself: the game is ready
-            }
-            if (text.text != lastText || bar.value != lastValue)
-            {
-                lastText = text.text;
-                lastValue = bar.value;
-                Console.WriteLine("[loading] {0} {1:0.000}", lastText, lastValue);
-            }
-            return false;
-        }, seconds);
+        // Prints what the loading view is sent, as the start-up coroutine sends it.
+        AppSystem.app.AddListener(new LoadingPrinter());
+        EngineHost.RunUntil(() => text == null, seconds); // the loading view destroys itself once the game is ready
         Console.WriteLine(EngineHost.QuitRequested ? "Application.Quit" : "stopped after " + seconds + " s");
         EngineHost.Reset();
         return 0;
+    }
+
+    class LoadingPrinter : IMessage
+    {
+        public void OnMessage(IEventData<string> message)
+        {
+            if (message.eventKey.StartsWith("update_"))
+            {
+                var msg = message.GetMessage<EventData<string, string, float, string, string>>();
+                Console.WriteLine("[{0}] {1} {2:0.000} {3}", message.eventKey, msg.eventData1, msg.eventData2, msg.eventData3);
+            }
+        }
     }
 
     static T AddChild<T>(GameObject parent, string name) where T : Component

@@ -28,7 +28,7 @@ public class UISwapScrollView : MonoBehaviour
     private const int NO_ROW = int.MinValue;
 
     protected List<Transform> mChildren = new List<Transform>();
-    protected List<int> mRows = new List<int>();
+    private List<int> mRows = new List<int>();
     /// <summary>
     /// Local position of row 0, the unit step from a row to the next and the row size.
     /// </summary>
@@ -40,7 +40,7 @@ public class UISwapScrollView : MonoBehaviour
     /// length along mDir.
     /// </summary>
     protected float mStartClip;
-    protected float mClipLength;
+    private float mClipLength;
     private UIPanel mPanel;
     private Vector3 mStartLocalPos;
     private int mLastMaxIndex;
@@ -105,7 +105,6 @@ public class UISwapScrollView : MonoBehaviour
             float length = Math.Abs(mDir.x) * region.z + Math.Abs(mDir.y) * region.w;
             if (length > 0f) mClipLength = length;
         }
-        mStartClip = 0f;
         mStartClip = ClipCenter();
         mLastMaxIndex = maxIndex;
     }

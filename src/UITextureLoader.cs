@@ -70,7 +70,7 @@ public class UITextureLoader : MonoBehaviour
     /// Gives done the image at url: at once from the cache, else once fetched and cached. A fetch
     /// that fails is logged and done is not called.
     /// </summary>
-    public static IEnumerator Load(string url, Action<Texture2D> done)
+    internal static IEnumerator Load(string url, Action<Texture2D> done)
     {
         Texture2D tex;
         if (string.IsNullOrEmpty(url)) yield break;

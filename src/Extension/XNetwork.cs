@@ -62,8 +62,11 @@ namespace Extension
         public static void Request(string url, WWWForm form, LuaFunction func)
         {
             GetRunner().StartCoroutine(DoRequest(url, new WWW(url, form), delegate (bool ok, byte[] bytes) {
-                func.Call(ok, new LuaByteBuffer(bytes));
-                func.Dispose();
+                if (func != null)
+                {
+                    func.Call(ok, new LuaByteBuffer(bytes));
+                    func.Dispose();
+                }
             }));
         }
 

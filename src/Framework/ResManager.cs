@@ -21,7 +21,6 @@ namespace Framework
         public void Initialize()
         {
             _assets.Clear();
-            Extension.XDebug.Log("ResManager initialize");
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace Framework
         /// <summary>
         /// 解压文件到目录, existing files are overwritten
         /// </summary>
-        /// <returns>false when the file is missing or is not a sound zip archive</returns>
+        /// <returns>false when the file is missing or is not an intact zip archive (or an entry would land outside outDir)</returns>
         public static bool Decompress(string zipFile, string outDir)
         {
             try

@@ -162,8 +162,7 @@ namespace Game.Engine
 
         /// <summary>
         /// Moves the balls on the table along their velocities for t seconds, turning them by
-        /// their spin; a ball whose centre passes a cushion line (only possible through a pocket
-        /// mouth) is captured by the nearest pocket.
+        /// their spin; a ball that comes over a pocket hole is captured (state 2).
         /// </summary>
         private static void Move(List<LogicalBall> balls, double t)
         {
@@ -177,27 +176,13 @@ namespace Game.Engine
                 double spin = ball.w.length;
                 if (spin > 0)
                     ball.rotation.rotate(ball.w.x / spin, ball.w.y / spin, ball.w.z / spin, spin * t);
-                if (Math.Abs(ball.position.x) > Table.HALF_W || Math.Abs(ball.position.y) > Table.HALF_H)
-                    Capture(ball);
-            }
-        }
-
-        private static void Capture(LogicalBall ball)
-        {
-            uint nearest = 0;
-            double best = double.MaxValue;
-            for (uint p = 0; p < Table.pocketCenters.Length; p++)
-            {
-                double dx = Table.pocketCenters[p].x - ball.position.x;
-                double dy = Table.pocketCenters[p].y - ball.position.y;
-                if (dx * dx + dy * dy < best)
+                int pocket = Table.PocketAt(ball.position.x, ball.position.y);
+                if (pocket >= 0)
                 {
-                    best = dx * dx + dy * dy;
-                    nearest = p;
+                    ball.pocketNum = (uint)pocket;
+                    ball.state = (uint)BallState.PocketedDrop;
                 }
             }
-            ball.pocketNum = nearest;
-            ball.state = (uint)BallState.PocketedDrop;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Game.Engine
                 return null;
             double x = point.x, y = point.y;
             Clamp(freedom, ref x, ref y);
-            if (Table.IsFree(ball, x, y))
+            if (Inside(freedom, x, y) && Table.IsFree(ball, x, y))
                 return new Number2D(x, y);
 
             // Rings of growing radius around the wanted (clamped) point, one unit apart; the
@@ -58,7 +58,7 @@ namespace Game.Engine
             double e = 1e-9;
             double mx = Table.HALF_W - Config.BALL_RADIUS;
             double my = Table.HALF_H - Config.BALL_RADIUS;
-            if (Math.Abs(x) > mx + e || Math.Abs(y) > my + e)
+            if (Math.Abs(x) > mx + e || Math.Abs(y) > my + e || Table.PocketAt(x, y) >= 0)
                 return false;
             switch (freedom)
             {

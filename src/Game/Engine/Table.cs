@@ -38,15 +38,19 @@ namespace Game.Engine
         private static GamePlay _gamePlay;
         private static List<LogicalBall> _balls = new List<LogicalBall>();
 
-        /// <summary> Pocket centres, where a captured ball drops to. </summary>
+        /// <summary> Radii of the pocket holes; a ball whose centre is over a hole falls in. </summary>
+        private const double CORNER_HOLE = 24;
+        private const double SIDE_HOLE = 16;
+
+        /// <summary> Centres of the pocket holes, where a captured ball drops to. </summary>
         internal static readonly Number2D[] pocketCenters =
         {
-            new Number2D(-HALF_W - 12, HALF_H + 12),
-            new Number2D(0, HALF_H + 18),
-            new Number2D(HALF_W + 12, HALF_H + 12),
-            new Number2D(HALF_W + 12, -HALF_H - 12),
-            new Number2D(0, -HALF_H - 18),
-            new Number2D(-HALF_W - 12, -HALF_H - 12),
+            new Number2D(-HALF_W - 4, HALF_H + 4),
+            new Number2D(0, HALF_H + 8),
+            new Number2D(HALF_W + 4, HALF_H + 4),
+            new Number2D(HALF_W + 4, -HALF_H - 4),
+            new Number2D(0, -HALF_H - 8),
+            new Number2D(-HALF_W - 4, -HALF_H - 4),
         };
 
         /// <summary>
@@ -146,6 +150,30 @@ namespace Game.Engine
             white.Stop();
             if (isPutBall || white.state != (uint)BallState.OnTable || !IsFree(white, white.position.x, white.position.y))
                 white.ResetBall();
+        }
+
+        /// <summary>
+        /// The pocket a ball centred at (x, y) falls into, or -1 while it is on the slate: its
+        /// centre is over a hole, or past a cushion line (only possible through a mouth).
+        /// </summary>
+        internal static int PocketAt(double x, double y)
+        {
+            bool off = Math.Abs(x) > HALF_W || Math.Abs(y) > HALF_H;
+            int nearest = -1;
+            double best = double.MaxValue;
+            for (int p = 0; p < pocketCenters.Length; p++)
+            {
+                double dx = pocketCenters[p].x - x;
+                double dy = pocketCenters[p].y - y;
+                double d = dx * dx + dy * dy;
+                double hole = p % 3 == 1 ? SIDE_HOLE : CORNER_HOLE;
+                if (d < best && (off || d < hole * hole))
+                {
+                    best = d;
+                    nearest = p;
+                }
+            }
+            return nearest;
         }
 
         /// <summary>
