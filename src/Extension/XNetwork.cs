@@ -124,16 +124,15 @@ namespace Extension
         }
 
         /// <summary>
-        /// The reverse of EncryptData's data: the bytes are Base64 text of an AES ciphertext, the
-        /// result is the UTF-8 text inside.
+        /// Decrypts a response body: the bytes are the AES ciphertext itself (the wrap hands them
+        /// over as raw bytes, not as text), the result is the UTF-8 text inside.
         /// </summary>
         public static string DecryptData(byte[] data)
         {
-            byte[] cipher = Convert.FromBase64String(Encoding.ASCII.GetString(data));
             using (Aes aes = CreateAes())
             using (ICryptoTransform decryptor = aes.CreateDecryptor())
             {
-                byte[] plain = decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
+                byte[] plain = decryptor.TransformFinalBlock(data, 0, data.Length);
                 return Encoding.UTF8.GetString(plain);
             }
         }

@@ -983,7 +983,7 @@ namespace Extension
                 // A missing leading "#" is added, so "ff0000" and "#ff0000" parse the same; text
                 // that does not parse falls back to white.
                 if (!colorString.StartsWith("#")) colorString = "#" + colorString;
-                ColorUtility.TryParseHtmlString(colorString, out color);
+                if (!ColorUtility.TryParseHtmlString(colorString, out color)) color = Color.white;
             }
             return color;
         }

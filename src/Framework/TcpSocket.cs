@@ -136,6 +136,10 @@ namespace Framework {
         }
 
         void OnReceive(byte[] bytes, int length) {
+            if (_offset + length < 4) {
+                _offset += length;
+                return;
+            }
             using (MemoryStream stream = new MemoryStream(bytes)) {
                 BinaryReader reader = new BinaryReader(stream);
                 int packLength = Verify(reader);

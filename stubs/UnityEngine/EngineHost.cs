@@ -6,8 +6,8 @@
 // One frame (Step): time advances; WWW downloads that finished become done; Start of scripts not yet
 // started; FixedUpdate as many times as the fixed step (Time.fixedDeltaTime) requires; Start of scripts
 // added meanwhile; Update; the Frame event; InvokeRepeating calls; coroutines waiting for a frame, for
-// seconds, a download, an operation or another coroutine; LateUpdate; coroutines waiting for the end
-// of the frame; then the Destroy calls that are due.
+// seconds, a download, an operation or another coroutine; LateUpdate; OnGUI (then the IMGUI clicks no
+// button took are dropped); coroutines waiting for the end of the frame; then the Destroy calls that are due.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -91,6 +91,8 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             Call("LateUpdate");
+            Call("OnGUI");
+            GUIHost.EndFrame();
             RunCoroutines(true);
             RunDestroys();
         }
@@ -390,15 +392,31 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, every component of the tree gets OnDisable and OnDestroy while its siblings still live;
+        // only then are they all destroyed.
         static void DestroyTree(GameObject go)
         {
-            foreach (Component c in go.components.ToArray()) DestroyComponent(c);
-            foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
+            var components = new List<Component>();
+            CollectTree(go, components);
+            foreach (Component c in components) WillDestroy(c);
+            foreach (Component c in components) c.destroyed = true;
+            MarkTree(go);
+        }
+
+        static void CollectTree(GameObject go, List<Component> components)
+        {
+            components.AddRange(go.components);
+            foreach (Transform child in go.transform.children) CollectTree(child.gameObject, components);
+        }
+
+        static void MarkTree(GameObject go)
+        {
+            foreach (Transform child in go.transform.children.ToArray()) MarkTree(child.gameObject);
             s_objects.Remove(go);
             go.destroyed = true;
         }
 
-        static void DestroyComponent(Component c)
+        static void WillDestroy(Component c)
         {
             if (c is MonoBehaviour mb)
             {
@@ -411,6 +429,11 @@ namespace UnityEngine
                 if (mb.awoken) Send(mb, "OnDestroy");
                 s_behaviours.Remove(mb);
             }
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            WillDestroy(c);
             c.destroyed = true;
         }
 

@@ -36,15 +36,15 @@ namespace Game.Billiards
         {
             if (!ballMgr.IsSelfRound() || !isEnable)
                 return;
+            // Any drag cancels the quick-position tap, so the release after a drag sends
+            // Billiards_Cue_Drag instead of Quick_Cue_Vector.
+            _isQuickPosition = false;
             if (ballMgr.IsFreedom() && _isFreedomTouch)
             {
                 messager.Broadcast("Freedom_Move", (Vector3)delta);
                 return;
             }
 
-            // Any drag cancels the quick-position tap, so the release after a drag sends
-            // Billiards_Cue_Drag instead of Quick_Cue_Vector.
-            _isQuickPosition = false;
             messager.Broadcast("Rotate_Cue_Vector", (Vector3)delta);
         }
 
