@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Framework;
 using Game.Billiards;
@@ -13,7 +14,7 @@ using Xunit;
 /// </summary>
 public class TableViewTests : IDisposable
 {
-    readonly System.Collections.Generic.List<string> faults = new System.Collections.Generic.List<string>();
+    readonly List<string> faults = new List<string>();
     LuaView lua;
     LuaManager luaMgr;
     GameObject root;

@@ -83,7 +83,7 @@ namespace Game.Billiards
                         // only the sign follows the ball.
                         if (!ballMgr.IsSingleGame() && !ballMgr.IsSelfRound())
                         {
-                            dragAreaHalf.SetVisible(true);
+                            dragAreaHalf.SetVisible(false);
                             dragArrow.SetVisible(false);
                             dragHand.SetVisible(false);
                         }

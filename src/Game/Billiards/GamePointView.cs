@@ -78,7 +78,7 @@ namespace Game.Billiards
             // clamped. For example, (150,150) has a length of about 212, which is more than 200,
             // so it is ignored.
             float p = pos.magnitude / MaxPoint;
-            if (p <= 2)
+            if (p <= 1)
             {
                 pointMove.transform.localPosition = pos;
                 // The button marker mirrors the board marker at one seventh of the scale.

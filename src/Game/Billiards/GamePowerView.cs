@@ -52,7 +52,7 @@ namespace Game.Billiards
             }
             Extension.SetVisible(lbPowerValue.gameObject, false);
 
-            if (powerSlider.value == -1)
+            if (powerSlider.value == 0)
             {
                 return;
             }
