@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -188,11 +187,7 @@ public class DebugConsoleTests
     {
         TestSupport.Fresh();
         TestSupport.InstallPackage(extra);
-        using (var logs = new TestSupport.LogCapture())
-        {
-            new GameObject("AppStart").AddComponent<AppStart>();
-            Assert.True(Until(() => logs.Has("Version.OnVersion")));
-        }
+        TestSupport.StartApp();
         return GameObject.Find("_debug").GetComponent<UIDebugView>();
     }
 
@@ -214,17 +209,9 @@ public class DebugConsoleTests
         return (T)typeof(UIDebugView).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
     }
 
-    // Steps frames while work outside them (downloads, the log writer) goes on, for at most 10 s of wall time.
     static bool Until(Func<bool> done)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            if (clock.Elapsed.TotalSeconds > 10) return false;
-            EngineHost.Step();
-            Thread.Sleep(1);
-        }
-        return true;
+        return TestSupport.Until(done);
     }
 
     static bool Wait(Func<bool> done)

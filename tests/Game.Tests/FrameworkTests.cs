@@ -329,16 +329,9 @@ public class FrameworkTests : IDisposable
         return Lua<GameObject>("return made");
     }
 
-    /// <summary>Steps frames until done, at most 10 s of wall-clock time.</summary>
     static void Until(Func<bool> done)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-            EngineHost.Step();
-            Thread.Sleep(1);
-        }
+        Assert.True(TestSupport.Until(done), "timed out");
     }
 
     static T Child<T>(GameObject parent, string name) where T : Component

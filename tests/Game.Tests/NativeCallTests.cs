@@ -228,9 +228,7 @@ public class NativeCallTests : IDisposable
     public void NativeCallLuaReachesNativeAgent()
     {
         TestSupport.InstallPackage();
-        GameObject app = new GameObject("AppStart");
-        app.AddComponent<AppStart>();
-        Assert.True(EngineHost.RunUntil(() => app.GetComponent<NativeCall>() != null, 30f));
+        GameObject app = TestSupport.StartApp();
 
         LuaManager luaMgr = AppSystem.app.Get<LuaManager>();
         luaMgr.InvokeString<object>("function NativeAgent.WebViewResult(result) webViewResult = result end");

@@ -20,10 +20,9 @@ public class SocketTests
     {
         TestSupport.Fresh();
         TestSupport.InstallPackage();
-        new GameObject("AppStart").AddComponent<AppStart>();
+        TestSupport.StartApp();
         LuaManager lua = AppSystem.app.Get<LuaManager>();
         NetManager net = AppSystem.app.Get<NetManager>();
-        Assert.True(EngineHost.RunUntil(() => lua.InvokeString<bool>("return package.loaded.Network ~= nil"), 10));
         lua.InvokeString<bool>("States, Buffers = {}, {} " +
             "function Network.OnSocket(state, buffer) States[#States + 1] = state Buffers[#Buffers + 1] = buffer end return true");
         EngineHost.RealTime = true; // the waits below are for other threads: bound them in wall-clock time

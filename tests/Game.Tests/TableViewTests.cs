@@ -25,12 +25,11 @@ public class TableViewTests : IDisposable
         TestSupport.Fresh();
         TestSupport.InstallPackage();
         Application.logMessageReceived += OnLog;
-        new GameObject("AppStart").AddComponent<AppStart>();
+        TestSupport.StartApp();
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>().orthographicSize = 360;
         luaMgr = AppSystem.app.Get<LuaManager>();
-        Assert.True(EngineHost.RunUntil(() => luaMgr.InvokeString<bool>("return package.loaded.GameCenter ~= nil"), 10));
         // Lua's GameCenter records what the table sends it.
         luaMgr.InvokeString<bool>("Rec, Last = {}, {} function GameCenter.OnGamePlay(name, ...) local s = name " +
             "for i = 1, select('#', ...) do local v = select(i, ...) if type(v) == 'table' then " +

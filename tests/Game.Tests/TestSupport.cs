@@ -36,6 +36,36 @@ static class TestSupport
         return folder;
     }
 
+    /// <summary>Starts the app as the first scene does (on the installed package) and steps frames until Lua
+    /// has run Version.OnVersion.</summary>
+    public static GameObject StartApp()
+    {
+        using (var logs = new LogCapture())
+        {
+            GameObject app = new GameObject("AppStart");
+            app.AddComponent<AppStart>();
+            Assert.True(Until(() => logs.Has("Version.OnVersion")), "Lua did not boot");
+            return app;
+        }
+    }
+
+    /// <summary>Steps frames until done while work outside them (unpacking, downloads) goes on, for at most
+    /// the given seconds of wall-clock time.</summary>
+    public static bool Until(Func<bool> done, double seconds = 10)
+    {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done())
+        {
+            if (clock.Elapsed.TotalSeconds > seconds)
+            {
+                return false;
+            }
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return true;
+    }
+
     /// <summary>Zips the files (path in the package → text) into a package at the given path.</summary>
     public static void MakePackage(string zipFile, IDictionary<string, string> files)
     {

@@ -127,7 +127,9 @@ public class UIComponentsTests : IDisposable
             UITexture texture = go.AddComponent<UITexture>();
             go.AddComponent<UITextureLoader>();
             XUtils.SetImage(go, file, Record());
+            EngineHost.RealTime = true; // WWW reads on a worker thread: bound the wait in wall-clock time
             Assert.True(EngineHost.RunUntil(() => texture.mainTexture != null, 5f));
+            EngineHost.RealTime = false;
             EngineHost.Run(0.1f);
             Assert.Equal(8, texture.mainTexture.width);
             Assert.Equal(1, lua.DoString<int>("return #calls"));
@@ -147,6 +149,7 @@ public class UIComponentsTests : IDisposable
         }
         finally
         {
+            EngineHost.RealTime = false;
             File.Delete(file);
         }
     }
