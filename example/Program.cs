@@ -31,7 +31,7 @@ static class Program
 
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().orthographic = true;
+        camera.AddComponent<Camera>();
 
         // Prints what the loading view is sent, as the start-up coroutine sends it.
         AppSystem.app.AddListener(new LoadingPrinter());

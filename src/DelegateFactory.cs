@@ -14,15 +14,8 @@ public static class DelegateFactory
 
     public static void Register()
     {
-        DelegateTraits.Init(typeof(System.Action), System_Action);
         // XNetwork.Request(url, callback): the callback gets the success flag and the response bytes.
         DelegateTraits.Init(typeof(System.Action<bool, byte[]>), System_Action_bool_bytes);
-    }
-
-    public static Delegate System_Action(LuaFunction func)
-    {
-        System.Action d = () => func.Call();
-        return d;
     }
 
     public static Delegate System_Action_bool_bytes(LuaFunction func)

@@ -17,7 +17,7 @@ namespace Framework
     /// </summary>
     public interface IEventData<K>
     {
-        K eventKey { get; set; }
+        K eventKey { get; }
 
         X GetMessage<X>() where X : class, IEventData<K>;
     }

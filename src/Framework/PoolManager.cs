@@ -13,8 +13,6 @@ namespace Framework
         private Dictionary<string, GameObjectPool> _pools = new Dictionary<string, GameObjectPool>();
         private Transform _poolRoot;
 
-        public PoolManager() { }
-
         private Transform poolRoot
         {
             get

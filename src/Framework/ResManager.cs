@@ -13,8 +13,6 @@ namespace Framework
     {
         private Dictionary<string, Object> _assets = new Dictionary<string, Object>();
 
-        public ResManager() { }
-
         /// <summary>
         /// 初始化资源: called at start and again after resources were unpacked or hot-fixed
         /// </summary>

@@ -9,8 +9,6 @@ namespace Framework
     /// </summary>
     public class SoundManager : Manager
     {
-        public SoundManager() { }
-
         /// <summary>
         /// 播放音效
         /// </summary>

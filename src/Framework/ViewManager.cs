@@ -12,8 +12,6 @@ namespace Framework
     {
         private GameObject _mainView;
 
-        public ViewManager() { }
-
         private GameObject mainView
         {
             get

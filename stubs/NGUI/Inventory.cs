@@ -8,7 +8,7 @@ using UnityEngine;
 [System.Serializable]
 public class InvBaseItem
 {
-    public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket, _LastDoNotUse }
+    public enum Slot { None, Weapon, Shield }
 
     public int id16;
     public string name;
@@ -21,21 +21,19 @@ public class InvBaseItem
 [System.Serializable]
 public class InvGameItem
 {
+    // All twelve are named: items get a quality by number and a slot's label shows its name.
     public enum Quality
     {
         Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary,
-        _LastDoNotUse,
     }
 
     public Quality quality = Quality.Sturdy;
     public int itemLevel = 1;
 
-    internal readonly int baseItemID;
     internal readonly InvBaseItem baseItem;
 
     public InvGameItem(int id, InvBaseItem bi)
     {
-        baseItemID = id;
         baseItem = bi;
     }
 

@@ -1,5 +1,5 @@
 // Stand-in-only input entry for the NGUI stand-in (not part of NGUI): the host delivers a press,
-// drag, click or submit to an object as NGUI's UICamera would. Each call sets
+// drag or click to an object as NGUI's UICamera would. Each call sets
 // UICamera.currentTouch, calls the message method (OnPress, OnDrag, OnClick, ...; private ones
 // too) of every MonoBehaviour on the object, which includes its UIEventListener, then clears
 // currentTouch. Objects that are inactive (themselves or a parent) receive nothing.
@@ -54,14 +54,6 @@ public static class NGUIHost
             if (UICamera.onClick != null) UICamera.onClick(go);
             Send(go, "OnClick");
         }
-        finally { UICamera.currentTouch = null; }
-    }
-
-    /// <summary>Submits an input field, as the Enter key does: its onSubmit list runs.</summary>
-    public static void Submit(GameObject go)
-    {
-        Begin(Vector2.zero);
-        try { Send(go, "OnSubmit"); }
         finally { UICamera.currentTouch = null; }
     }
 

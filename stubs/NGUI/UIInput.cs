@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIInput (NGUI, not available here): an input field's value, filtered by
-// its validation and cut at characterLimit; onChange runs when the value changes, onSubmit when
-// the host submits the field (NGUIHost.Submit, the Enter key). The label among its children shows
-// the value, masked for passwords, or the default text when empty.
+// its validation and cut at characterLimit; onChange runs when the value changes (nothing submits a
+// field here, so onSubmit is kept, never run). The label among its children shows the value, masked
+// for passwords, or the default text when empty.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -9,8 +9,8 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-    // The orders are NGUI's: scripts pass these as int values.
-    public enum InputType { Standard, AutoCorrect, Password }
+    // NGUI's values: scripts pass these as ints.
+    public enum InputType { Password = 2 }
     public enum Validation { None, Integer, Float, Alphanumeric, Username, Name, Filename }
 
     public int characterLimit;
@@ -48,11 +48,6 @@ public class UIInput : MonoBehaviour
         if (label == null) return;
         if (mValue.Length == 0) label.text = mDefaultText;
         else label.text = inputType == InputType.Password ? new string('*', mValue.Length) : mValue;
-    }
-
-    void OnSubmit()
-    {
-        EventDelegate.Execute(onSubmit);
     }
 
     string Validate(string text)

@@ -9,8 +9,8 @@ using UnityEngine;
 
 public static class NGUIText
 {
-    // The order is NGUI's: scripts pass an alignment as its int value.
-    public enum Alignment { Automatic, Left, Center, Right, Justified }
+    // NGUI's values: scripts pass an alignment as its int value.
+    public enum Alignment { Center = 2, Right = 3 }
 }
 
 public class UILabel : UIWidget

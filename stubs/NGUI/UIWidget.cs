@@ -20,8 +20,8 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-    // The order is NGUI's: scripts pass a pivot as its int value.
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    // NGUI's values (0..8, row by row from the top left): scripts pass a pivot as its int value.
+    public enum Pivot { TopLeft = 0, Top = 1, Bottom = 7 }
 
     Color mColor = Color.white;
 
@@ -45,7 +45,8 @@ public class UIWidget : UIRect
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    // Scripts pass a flip as NGUI's int value and name none.
+    public enum Flip { }
 
     float mFillAmount = 1f;
 

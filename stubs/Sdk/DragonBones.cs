@@ -1,6 +1,6 @@
 // Stand-in for DragonBones (the DragonBones Unity runtime, a skeletal animation renderer; not
 // available here): a plain stand-in with nothing drawn. UnityArmatureComponent keeps the animation
-// last played (name and play count) and the armature's flip flags.
+// last played and the armature's flip flags.
 using UnityEngine;
 
 namespace DragonBones
@@ -24,14 +24,13 @@ namespace DragonBones
     {
         /// <summary>The animation last played, or null before any.</summary>
         public AnimationState lastAnimationState { get; private set; }
-        public string lastAnimationName { get { return lastAnimationState != null ? lastAnimationState.name : null; } }
 
         /// <summary>playTimes -1 keeps the animation's own count, 0 loops forever.</summary>
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {
             // Without a name the last animation plays again.
             if (animationName == null && lastAnimationState == null) return null;
-            lastAnimationState = new AnimationState(animationName ?? lastAnimationState.name, playTimes);
+            lastAnimationState = new AnimationState(animationName ?? lastAnimationState.name);
             return lastAnimationState;
         }
     }
@@ -39,12 +38,10 @@ namespace DragonBones
     public class AnimationState
     {
         public readonly string name;
-        public readonly int playTimes;
 
-        public AnimationState(string name, int playTimes)
+        public AnimationState(string name)
         {
             this.name = name;
-            this.playTimes = playTimes;
         }
     }
 }

@@ -23,25 +23,16 @@ namespace LuaInterface
         LUA_TTABLE = 5,
         LUA_TFUNCTION = 6,
         LUA_TUSERDATA = 7,
-        LUA_TTHREAD = 8,
     }
 
     public enum LuaGCOptions
     {
-        LUA_GCSTOP = 0,
-        LUA_GCRESTART = 1,
         LUA_GCCOLLECT = 2,
-        LUA_GCCOUNT = 3,
-        LUA_GCCOUNTB = 4,
-        LUA_GCSTEP = 5,
-        LUA_GCSETPAUSE = 6,
-        LUA_GCSETSTEPMUL = 7,
     }
 
     public static class LuaIndexes
     {
         public static int LUA_REGISTRYINDEX = -10000;
-        public static int LUA_ENVIRONINDEX = -10001;
         public static int LUA_GLOBALSINDEX = -10002;
     }
 
@@ -94,8 +85,6 @@ namespace LuaInterface
         public static extern IntPtr lua_tolstring(IntPtr L, int idx, out IntPtr len);
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr lua_touserdata(IntPtr L, int idx);
-        [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "lua_rawequal")]
-        static extern int lua_rawequal_raw(IntPtr L, int idx1, int idx2);
 
         // --- push ---
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
@@ -111,8 +100,6 @@ namespace LuaInterface
 
         // --- get / set ---
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
-        public static extern void lua_gettable(IntPtr L, int idx);
-        [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern void lua_getfield(IntPtr L, int idx, string k);
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern void lua_rawget(IntPtr L, int idx);
@@ -125,8 +112,6 @@ namespace LuaInterface
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern int lua_getmetatable(IntPtr L, int idx);
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
-        public static extern void lua_settable(IntPtr L, int idx);
-        [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern void lua_setfield(IntPtr L, int idx, string k);
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern void lua_rawset(IntPtr L, int idx);
@@ -134,8 +119,6 @@ namespace LuaInterface
         public static extern void lua_rawseti(IntPtr L, int idx, int n);
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern int lua_setmetatable(IntPtr L, int idx);
-        [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int lua_next(IntPtr L, int idx);
         [DllImport(LUADLL, CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr lua_objlen(IntPtr L, int idx);
 
@@ -183,14 +166,11 @@ namespace LuaInterface
         public static void lua_pop(IntPtr L, int n) { lua_settop(L, -n - 1); }
         public static void lua_newtable(IntPtr L) { lua_createtable(L, 0, 0); }
         public static int lua_upvalueindex(int i) { return LuaIndexes.LUA_GLOBALSINDEX - i; }
-        public static bool lua_isnil(IntPtr L, int idx) { return lua_type(L, idx) == LuaTypes.LUA_TNIL; }
         public static bool lua_isnumber(IntPtr L, int idx) { return lua_isnumber_raw(L, idx) != 0; }
         public static bool lua_toboolean(IntPtr L, int idx) { return lua_toboolean_raw(L, idx) != 0; }
-        public static bool lua_rawequal(IntPtr L, int idx1, int idx2) { return lua_rawequal_raw(L, idx1, idx2) != 0; }
         public static void lua_pushboolean(IntPtr L, bool value) { lua_pushboolean_raw(L, value ? 1 : 0); }
         public static void lua_pushinteger(IntPtr L, long n) { lua_pushnumber(L, n); }
         public static void lua_getglobal(IntPtr L, string name) { lua_getfield(L, LuaIndexes.LUA_GLOBALSINDEX, name); }
-        public static void lua_setglobal(IntPtr L, string name) { lua_setfield(L, LuaIndexes.LUA_GLOBALSINDEX, name); }
 
         public static void lua_pushlstring(IntPtr L, byte[] str, int size)
         {

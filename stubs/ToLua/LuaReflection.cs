@@ -1,7 +1,8 @@
 // Stand-in for tolua#'s reflection helpers (the ToLua Lua binding, not available here): EventObject (a Lua
 // `event + func` / `event - func` operand) and LuaMethod, LuaField, LuaProperty, LuaConstructor, which reach a
 // C# member by reflection with arguments read from the Lua stack. Index 1 holds the helper itself; for an
-// instance member index 2 holds the target object and the arguments follow.
+// instance member index 2 holds the target object and the arguments follow. Only the members the Wrap files
+// call are here: nothing in the project makes these objects (tolua's reflection library, which does, is unused).
 using System;
 using System.Reflection;
 
@@ -9,31 +10,20 @@ namespace LuaInterface
 {
     public enum EventOp
     {
-        None = 0,
         Add = 1,
         Sub = 2,
     }
 
     public class EventObject
     {
-        public EventOp op = EventOp.None;
-        public Delegate func = null;
+        public EventOp op;
+        public Delegate func;
         public Type type;
-
-        public EventObject(Type t)
-        {
-            type = t;
-        }
     }
 
     public sealed class LuaMethod
     {
         MethodInfo method;
-
-        public LuaMethod(MethodInfo md)
-        {
-            method = md;
-        }
 
         public int Call(IntPtr L)
         {
@@ -70,11 +60,6 @@ namespace LuaInterface
     {
         FieldInfo field;
 
-        public LuaField(FieldInfo info)
-        {
-            field = info;
-        }
-
         public int Get(IntPtr L)
         {
             object target = field.IsStatic ? null : ToLua.CheckObject(L, 2, field.DeclaringType);
@@ -94,11 +79,6 @@ namespace LuaInterface
     public sealed class LuaProperty
     {
         PropertyInfo property;
-
-        public LuaProperty(PropertyInfo prop)
-        {
-            property = prop;
-        }
 
         bool IsStatic
         {
@@ -124,11 +104,6 @@ namespace LuaInterface
     public sealed class LuaConstructor
     {
         ConstructorInfo constructor;
-
-        public LuaConstructor(ConstructorInfo func)
-        {
-            constructor = func;
-        }
 
         public int Call(IntPtr L)
         {

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's AnimationCurve and Keyframe (Unity engine, not available here): a curve of keys
 // joined by cubic Hermite segments using each key's tangents, clamped outside the first and last key, as Unity
 // evaluates it (XTween builds ease curves with it; the DOTween stand-in evaluates them).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

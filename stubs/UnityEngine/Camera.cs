@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        /// <summary>Kept as set; the camera always projects orthographically here.</summary>
-        public bool orthographic { get; set; } = true;
-
         /// <summary>Half the height of the view in world units (Unity's default 5).</summary>
         public float orthographicSize { get; set; } = 5f;
 

@@ -1,6 +1,6 @@
 // Stand-in only (no such class in Unity): the host side of the UnityEngine stand-in. It plays the part of
 // the Unity player's loop: the program (or a test) builds its objects, then steps frames of exactly
-// 1/60 s, so runs are deterministic. It also holds what the host sets: keys, mouse and touches, the
+// 1/60 s, so runs are deterministic. It also holds what the host sets: the keys pressed, the
 // assets Resources.Load answers, the persistent data folder, and the quit flag Application.Quit raises.
 //
 // One frame (Step): time advances; WWW downloads that finished become done; Start of scripts not yet
@@ -143,15 +143,6 @@ namespace UnityEngine
 
         /// <summary>The key goes down: Input.GetKeyDown answers true during the next frame.</summary>
         public static void PressKey(KeyCode key) { Input.pendingKeys.Add(key); }
-
-        /// <summary>Input.mousePosition, in pixels from the bottom left of the screen.</summary>
-        public static void SetMousePosition(Vector3 pixel) { Input.mouse = pixel; }
-
-        /// <summary>A touch that Input.GetTouch reports during the next frame.</summary>
-        public static void AddTouch(Vector2 deltaPosition, TouchPhase phase)
-        {
-            Input.pendingTouches.Add(new Touch(deltaPosition, phase));
-        }
 
         /// <summary>Registers what Resources.Load(path) answers. A GameObject (or a component's object) becomes an
         /// asset like a prefab: never active itself (no Awake, Update, Find), while its Instantiate clones are.</summary>

@@ -6,12 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // The project passes a font style as Unity's int value and names none.
     public enum FontStyle
     {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3,
     }
 
     public class GUIStyleState
@@ -25,20 +22,19 @@ namespace UnityEngine
 
         public GUIStyle() { }
 
-        public string name { get; set; }
         public GUIStyleState normal { get { return m_Normal; } }
         public float fixedWidth { get; set; }
         public int fontSize { get; set; }
         public bool wordWrap { get; set; }
 
-        // Unity finds a style of the current skin by name; here a style is made with that name.
-        public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+        // Unity finds a style of the current skin by name; here a new style stands for it.
+        public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
     }
 
     public sealed class GUISkin
     {
-        readonly GUIStyle m_VerticalScrollbar = new GUIStyle { name = "verticalscrollbar" };
-        readonly GUIStyle m_VerticalScrollbarThumb = new GUIStyle { name = "verticalscrollbarthumb" };
+        readonly GUIStyle m_VerticalScrollbar = new GUIStyle();
+        readonly GUIStyle m_VerticalScrollbarThumb = new GUIStyle();
 
         public GUIStyle verticalScrollbar { get { return m_VerticalScrollbar; } }
         public GUIStyle verticalScrollbarThumb { get { return m_VerticalScrollbarThumb; } }
@@ -46,25 +42,18 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption
     {
-        internal readonly string kind;
-        internal readonly float value;
-
-        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
+        internal GUILayoutOption() { }
     }
 
     public class GUI
     {
         public delegate void WindowFunction(int id);
 
-        static GUISkin s_Skin = new GUISkin();
+        static readonly GUISkin s_Skin = new GUISkin();
 
         public static Color contentColor { get; set; } = Color.white;
 
-        public static GUISkin skin
-        {
-            get { return s_Skin; }
-            set { s_Skin = value ?? new GUISkin(); }
-        }
+        public static GUISkin skin { get { return s_Skin; } }
 
         // No window is drawn; its contents run at once and it keeps the rectangle it was given.
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
@@ -78,8 +67,8 @@ namespace UnityEngine
 
     public class GUILayout
     {
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }

@@ -4,7 +4,6 @@
 // EngineHost. Coroutines and InvokeRepeating run on the host's frames.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine

@@ -1,13 +1,10 @@
 // Stand-in for UnityEngine's Random (Unity engine, not available here): a seeded System.Random behind Unity's
-// calls. Range(int, int) excludes the maximum; Range(float, float) and value include both ends.
+// calls. Range(int, int) excludes the maximum.
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random s_Rng = new System.Random();
-
-        // A float in [0, 1], both ends included.
-        public static float value { get { return (float)(s_Rng.Next() / (double)(int.MaxValue - 1)); } }
 
         public static int Range(int minInclusive, int maxExclusive)
         {
@@ -15,11 +12,6 @@ namespace UnityEngine
             if (maxExclusive > minInclusive) return s_Rng.Next(minInclusive, maxExclusive);
             // Swapped bounds: Unity returns a number in (max, min].
             return s_Rng.Next(maxExclusive + 1, minInclusive + 1);
-        }
-
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (maxInclusive - minInclusive) * value;
         }
     }
 }

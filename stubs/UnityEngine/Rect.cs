@@ -1,9 +1,7 @@
 // Stand-in for UnityEngine's Rect (Unity engine, not available here): a 2D rectangle given by its corner and size.
-using System;
-
 namespace UnityEngine
 {
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         public float x;
         public float y;
@@ -11,13 +9,5 @@ namespace UnityEngine
         public float height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public static bool operator ==(Rect lhs, Rect rhs) { return lhs.Equals(rhs); }
-        public static bool operator !=(Rect lhs, Rect rhs) { return !lhs.Equals(rhs); }
-
-        public bool Equals(Rect other) { return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height); }
-        public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
-        public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
     }
 }

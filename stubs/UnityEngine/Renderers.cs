@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's Renderer, LineRenderer, ParticleSystem and Animator (Unity engine, not
 // available here): nothing is drawn or animated; they keep what is set (sorting order, a line's points and
-// colours, the state played),
-// and a particle system counts as playing from Play on.
+// colours), and a particle system counts as playing from Play on.
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -35,8 +34,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        internal string stateName;
-
-        public void Play(string stateName) { this.stateName = stateName; }
+        public void Play(string stateName) { }
     }
 }

@@ -112,8 +112,9 @@ public class HelperApiTests : IDisposable
     {
         UILabel label = Widget<UILabel>("Label");
         Fn("XObject.SetColor(...) XObject.SetOutlineColor(...)").Call(label.gameObject, colour);
-        Assert.Equal(expected, ColorUtility.ToHtmlStringRGBA(label.color));
-        Assert.Equal(expected, ColorUtility.ToHtmlStringRGBA(label.effectColor));
+        ColorUtility.TryParseHtmlString("#" + expected, out Color want);
+        Assert.Equal(want, label.color);
+        Assert.Equal(want, label.effectColor);
     }
 
     [Fact]
