@@ -464,6 +464,8 @@ public class UIDebugView : MonoBehaviour
                 logCounts[(int)LogLevel.Warning] = 0;
                 logCounts[(int)LogLevel.Error] = 0;
                 currentLogIndex = -1;
+                currentPage = 1;
+                totalPage = 1;
                 fpsColor = Color.white;
             }
             for (int i = 0; i < LOG_LEVEL_CNT; i++)

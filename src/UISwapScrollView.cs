@@ -309,7 +309,7 @@ public class UISwapScrollView : MonoBehaviour
         int count = mChildren.Count;
         if (count == 0 || onInitializeItem == null) return;
 
-        int first = IndexAt(ClipCenter()) - (count - 1) / 2;
+        int first = IndexAt(ClipCenter() - (count - 1) * 0.5f * mItemSize);
         if (!isEndless) first = Math.Max(0, Math.Min(first, maxIndex - count));
 
         for (int i = 0; i < count; i++)

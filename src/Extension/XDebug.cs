@@ -20,7 +20,7 @@ namespace Extension
         }
 
         /// <summary>
-        /// Pauses the player, as Debug.Break does; scripts call it to stop at a point of interest.
+        /// Debug.Break: pauses the editor at a point of interest; a player goes on.
         /// </summary>
         public static void Break()
         {

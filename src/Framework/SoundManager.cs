@@ -4,11 +4,13 @@ namespace Framework
 {
     /// <summary>
     /// 声音管理器
-    /// Clips are engine content found through ResManager by name. There is no audio device here,
-    /// so playing a clip is logged rather than heard.
+    /// Clips are engine content found through ResManager by name, played by an AudioSource on the
+    /// manager's object.
     /// </summary>
     public class SoundManager : Manager
     {
+        private AudioSource _source;
+
         /// <summary>
         /// 播放音效
         /// </summary>
@@ -22,13 +24,17 @@ namespace Framework
         /// </summary>
         internal void Play(string name, float volume)
         {
-            Object clip = resMgr.LoadObject<Object>(name);
+            AudioClip clip = resMgr.LoadObject<AudioClip>(name);
             if (clip == null)
             {
                 Extension.XDebug.Log("Sound not found:" + name);
                 return;
             }
-            Extension.XDebug.Log(string.Format("Play sound:{0} volume:{1}", name, volume));
+            if (_source == null)
+            {
+                _source = gameObject.AddComponent<AudioSource>();
+            }
+            _source.PlayOneShot(clip, volume);
         }
     }
 }

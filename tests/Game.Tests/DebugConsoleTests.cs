@@ -48,6 +48,22 @@ public class DebugConsoleTests
     }
 
     [Fact]
+    public void ClearingTheLogsOnALaterPageShowsNewLogsOnTheFirstPage()
+    {
+        UIDebugView view = Boot();
+        Click("展开");
+        for (int i = 0; i < 1100; i++) Debug.Log("info " + i);
+        Click("上一页");
+        Assert.Equal(2, Get<int>(view, "currentPage"));
+        Click("清除日志");
+        Debug.Log("after the clear");
+
+        Assert.Equal(1, Get<int>(view, "totalPage"));
+        Assert.Equal(1, Get<int>(view, "currentPage"));
+        EngineHost.Reset();
+    }
+
+    [Fact]
     public void WritesTheLogsToTheDaysFile()
     {
         Boot();

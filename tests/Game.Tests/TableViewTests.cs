@@ -327,6 +327,26 @@ public class TableViewTests : IDisposable
     }
 
     [Fact]
+    public void APocketedBallsNumberIsAnnouncedThroughTheAudioSource()
+    {
+        StartTable(GamePlay.Eight, GameType.Online);
+        EngineHost.AddResource("ball_5_snd", new AudioClip { name = "ball_5_snd" });
+        var printed = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(printed);
+        try
+        {
+            // As BallManager reports a ball that dropped: ball 5 in pocket 2.
+            AppSystem.app.messager.Broadcast(BallEvent.Ball_In_Pocket, 5, 2);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains(".PlayOneShot(ball_5_snd, 1)", printed.ToString());
+    }
+
+    [Fact]
     public void SinglePuzzleLayoutMakesBallViewsObstaclesAndTargetsAndReportsAMovedObstacle()
     {
         StartTable(GamePlay.Eight, GameType.Single, true);

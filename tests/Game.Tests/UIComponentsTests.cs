@@ -93,6 +93,26 @@ public class UIComponentsTests : IDisposable
     }
 
     [Fact]
+    public void SwapScrollWithAnEvenNumberOfItemsCoversTheRowsTheClipShows()
+    {
+        // A 600-wide clip over 4 cards 150 apart standing for 12 rows: rows 0..3 fill the clip.
+        GameObject panelGo = new GameObject("Panel");
+        panelGo.AddComponent<UIPanel>().baseClipRegion = new Vector4(225f, 0f, 600f, 200f);
+        GameObject content = Child(panelGo, "Content", Vector3.zero);
+        for (int i = 0; i < 4; i++) Child(content, "card" + i, new Vector3(150f * i, 0f, 0f));
+        content.AddComponent<UISwapScrollView>();
+
+        XUtils.AddWrapScrollUpdateItemEvent(content, Record());
+        XUtils.SetWrapScrollMaxIndex(content, 12);
+        EngineHost.Step();
+        Assert.Equal("card0 0 0,card1 1 1,card2 2 2,card3 3 3", Calls());
+
+        lua.DoString("calls = {}");
+        XUtils.ResetWrapScrollToIndex(content, 4);
+        Assert.Equal("card0 0 4,card1 1 5,card2 2 6,card3 3 7", Calls());
+    }
+
+    [Fact]
     public void EndlessScrollRollsRecyclesAndStopsOnRows()
     {
         GameObject reel = new GameObject("Reel");
