@@ -5,7 +5,7 @@
 //
 // One frame (Step): time advances; WWW downloads that finished become done; Start of scripts not yet
 // started; FixedUpdate as many times as the fixed step (Time.fixedDeltaTime) requires; Start of scripts
-// added meanwhile; Update; the Frame event; InvokeRepeating calls; coroutines waiting for a frame, for
+// added meanwhile; Update; InvokeRepeating calls; coroutines waiting for a frame, for
 // seconds, a download, an operation or another coroutine; LateUpdate; OnGUI (then the IMGUI clicks no
 // button took are dropped); coroutines waiting for the end of the frame; then the Destroy calls that are due.
 using System;
@@ -41,9 +41,6 @@ namespace UnityEngine
         static string s_persistentDataPath;
         static readonly Stopwatch s_clock = new Stopwatch();
         static long s_clockFrames;
-
-        /// <summary>Raised once per frame, right after the Update calls.</summary>
-        public static event Action Frame;
 
         /// <summary>Set by Application.Quit; Run and RunUntil stop stepping once it is set.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -87,7 +84,6 @@ namespace UnityEngine
             }
             RunStarts();
             Call("Update");
-            Frame?.Invoke();
             RunInvokes();
             RunCoroutines(false);
             Call("LateUpdate");
