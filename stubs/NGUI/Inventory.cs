@@ -1,6 +1,8 @@
 // Stand-in for NGUI's example inventory system (NGUI's Examples/Scripts/InventorySystem, not
 // available here): item databases, base items and their game instances, the equipment a character
 // wears, a storage of items, and the UI slot base that shows an item and swaps it on click.
+// As in Unity, where these scripts are compiled with the game's, src/Game.csproj compiles this file,
+// so the equipment reaches the game's InvAttachmentPoint.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +15,8 @@ public class InvBaseItem
     public int id16;
     public string name;
     public Slot slot = Slot.None;
+    // The model prefab shown at the character's attachment point of the slot while the item is worn.
+    public GameObject model;
     public int minItemLevel = 1;
     public int maxItemLevel = 50;
 }
@@ -68,7 +72,10 @@ public class InvDatabase : MonoBehaviour
     void OnDestroy() { all.Remove(this); }
 }
 
-/// <summary>The items a character wears, one per slot.</summary>
+/// <summary>
+/// The items a character wears, one per slot; a worn item's model is attached at the character's
+/// InvAttachmentPoint of its slot.
+/// </summary>
 public class InvEquipment : MonoBehaviour
 {
     readonly Dictionary<InvBaseItem.Slot, InvGameItem> mItems = new Dictionary<InvBaseItem.Slot, InvGameItem>();
@@ -95,6 +102,8 @@ public class InvEquipment : MonoBehaviour
 
         InvGameItem prev = GetItem(slot);
         mItems[slot] = item;
+        foreach (InvAttachmentPoint point in GetComponentsInChildren<InvAttachmentPoint>())
+            if (point.slot == slot) point.Attach(item != null ? item.baseItem.model : null);
         return prev;
     }
 

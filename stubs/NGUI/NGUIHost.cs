@@ -1,8 +1,8 @@
 // Stand-in-only input entry for the NGUI stand-in (not part of NGUI): the host delivers a press,
-// drag or click to an object as NGUI's UICamera would. Each call sets
-// UICamera.currentTouch, calls the message method (OnPress, OnDrag, OnClick, ...; private ones
-// too) of every MonoBehaviour on the object, which includes its UIEventListener, then clears
-// currentTouch. Objects that are inactive (themselves or a parent) receive nothing.
+// drag, drag over or out, click or submit to an object as NGUI's UICamera would. Each call calls the
+// message method (OnPress, OnDrag, OnDragOver, OnClick, Submit, ...; private ones too) of every
+// MonoBehaviour on the object, which includes its UIEventListener; a touch sets UICamera.currentTouch
+// for that time. Objects that are inactive (themselves or a parent) receive nothing.
 using System;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -43,6 +43,20 @@ public static class NGUIHost
         Begin(delta);
         try { Send(go, "OnDrag", delta); }
         finally { UICamera.currentTouch = null; }
+    }
+
+    /// <summary>The dragged object comes over (true) or leaves (false) the object: its OnDragOver or OnDragOut.</summary>
+    public static void DragOver(GameObject go, bool over, GameObject dragged)
+    {
+        Begin(Vector2.zero);
+        try { Send(go, over ? "OnDragOver" : "OnDragOut", dragged); }
+        finally { UICamera.currentTouch = null; }
+    }
+
+    /// <summary>The Enter key on a selected input field: its UIInput submits.</summary>
+    public static void Submit(GameObject go)
+    {
+        Send(go, "Submit");
     }
 
     /// <summary>Clicks at the last touch position: UICamera.onClick, then the object's OnClick.</summary>

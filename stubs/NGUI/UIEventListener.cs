@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIEventListener (NGUI, not available here): a component that turns the
-// events UICamera delivers to its object (OnClick, OnPress, OnDrag, OnSelect) into delegate calls.
-// The stand-in delivers no drag-over or drag-out, so onDragOver and onDragOut are kept, never called.
+// events UICamera delivers to its object (OnClick, OnPress, OnDrag, OnDragOver, OnDragOut, OnSelect)
+// into delegate calls.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -28,4 +28,6 @@ public class UIEventListener : MonoBehaviour
     void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
     void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
+    void OnDragOver(GameObject dragged) { if (onDragOver != null) onDragOver(gameObject); }
+    void OnDragOut(GameObject dragged) { if (onDragOut != null) onDragOut(gameObject); }
 }

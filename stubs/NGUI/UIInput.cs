@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIInput (NGUI, not available here): an input field's value, filtered by
-// its validation and cut at characterLimit; onChange runs when the value changes (nothing submits a
-// field here, so onSubmit is kept, never run). The label among its children shows the value, masked
-// for passwords, or the default text when empty.
+// its validation and cut at characterLimit; onChange runs when the value changes, onSubmit when the
+// field is submitted (NGUIHost.Submit). The label among its children shows the value, masked for
+// passwords, or the default text when empty.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -40,6 +40,12 @@ public class UIInput : MonoBehaviour
     {
         get { return mDefaultText; }
         set { mDefaultText = value ?? ""; UpdateLabel(); }
+    }
+
+    /// <summary>The Enter key on the field: runs onSubmit.</summary>
+    public void Submit()
+    {
+        EventDelegate.Execute(onSubmit);
     }
 
     public void UpdateLabel()

@@ -99,6 +99,24 @@ public class HelperApiTests : IDisposable
         Assert.Equal(new Vector2(30, 40), label.localSize);
     }
 
+    [Fact]
+    public void XObjectDragOverDragOutAndSubmitReachLuaFromTheHostsInput()
+    {
+        GameObject slot = new GameObject("Slot");
+        UIInput input = Widget<UIInput>("Input");
+        Fn(@"
+            local slot, input = ...
+            XObject.AddDragOver(slot, function(go) record('over', go == slot) end)
+            XObject.AddDragOut(slot, function(go) record('out', go == slot) end)
+            XObject.AddInputSubmit(input, function() record('submit', XObject.GetInput(input)) end)").Call(slot, input.gameObject);
+
+        input.value = "Ann";
+        NGUIHost.DragOver(slot, true, new GameObject("Card"));
+        NGUIHost.DragOver(slot, false, null);
+        NGUIHost.Submit(input.gameObject);
+        Assert.Equal("over true,out true,submit Ann", Calls());
+    }
+
     // Both colour setters read a hex string with or without '#'; anything else gives white.
     [Theory]
     [InlineData("ff0000", "FF0000FF")]

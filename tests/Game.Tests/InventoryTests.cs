@@ -65,23 +65,55 @@ public class InventoryTests : IDisposable
         else Assert.InRange(shield.itemLevel, 20, 30);
     }
 
-    [Fact]
-    public void AttachmentPointKeepsOneModelOfThePrefab()
+    private static InvAttachmentPoint Point(GameObject character, string name, InvBaseItem.Slot slot)
     {
-        InvAttachmentPoint point = new GameObject("Hand").AddComponent<InvAttachmentPoint>();
-        point.transform.position = new Vector3(1f, 2f, 3f);
-        GameObject prefab = new GameObject("SwordModel");
-        EngineHost.AddResource("SwordModel", prefab);
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(character.transform, false);
+        go.transform.localPosition = new Vector3(slot == InvBaseItem.Slot.Weapon ? 1f : -1f, 2f, 0f);
+        InvAttachmentPoint point = go.AddComponent<InvAttachmentPoint>();
+        point.slot = slot;
+        return point;
+    }
 
-        GameObject model = point.Attach(prefab);
-        Assert.Same(model, point.Attach(prefab));
-        EngineHost.Step();
-        Assert.Equal(1, point.transform.childCount);
-        Assert.Equal(new Vector3(1f, 2f, 3f), model.transform.position);
+    private static GameObject Model(InvBaseItem item)
+    {
+        item.model = new GameObject(item.name + "Model");
+        EngineHost.AddResource(item.model.name, item.model);
+        return item.model;
+    }
 
-        point.Attach(null);
+    [Fact]
+    public void EquippingAttachesTheItemsModelAtThePointOfItsSlot()
+    {
+        Model(InvDatabase.FindByID(Sword));
+        Model(InvDatabase.FindByID(Shield));
+        InvBaseItem mace = new InvBaseItem { id16 = 3, name = "Mace", slot = InvBaseItem.Slot.Weapon };
+        Model(mace);
+        InvDatabase.list[0].items.Add(mace);
+
+        GameObject knight = new GameObject("Knight");
+        Transform right = Point(knight, "RightHand", InvBaseItem.Slot.Weapon).transform;
+        Transform left = Point(knight, "LeftHand", InvBaseItem.Slot.Shield).transform;
+        knight.AddComponent<EquipItems>().itemIDs = new[] { Sword, Shield };
         EngineHost.Step();
-        Assert.Equal(0, point.transform.childCount);
+        Assert.Equal("SwordModel(Clone)", right.GetChild(0).name);
+        Assert.Equal(new Vector3(1f, 2f, 0f), right.GetChild(0).position);
+        Assert.Equal("ShieldModel(Clone)", left.GetChild(0).name);
+
+        // Equipping the mace replaces the sword's model; unequipping the shield removes its model.
+        InvEquipment equipment = knight.GetComponent<InvEquipment>();
+        equipment.Equip(Item((1 << 16) | 3));
+        equipment.Replace(InvBaseItem.Slot.Shield, null);
+        EngineHost.Step();
+        Assert.Equal(1, right.childCount);
+        Assert.Equal("MaceModel(Clone)", right.GetChild(0).name);
+        Assert.Equal(0, left.childCount);
+
+        // Another mace keeps the model there.
+        GameObject model = right.GetChild(0).gameObject;
+        equipment.Equip(Item((1 << 16) | 3));
+        EngineHost.Step();
+        Assert.Same(model, right.GetChild(0).gameObject);
     }
 
     // The slot shows its item; a click takes it (the swap hands back the previous item), the next
