@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
-            Console.WriteLine("AudioSource " + name + ".PlayOneShot(" + (clip == null ? "null" : clip.name) + ", " + volumeScale + ")");
+            Console.WriteLine("AudioSource " + name + ".PlayOneShot(" + clip.name + ", " + volumeScale + ")");
         }
     }
 }
