@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Extension;
@@ -713,6 +714,7 @@ public class NativeCall : MonoBehaviour
 
         if (maxWait < 1)
         {
+            Input.location.Stop ();
             if (callback != null)
             {
                 callback.Call(gpsInfo);              
@@ -722,6 +724,7 @@ public class NativeCall : MonoBehaviour
             
         if (Input.location.status == LocationServiceStatus.Failed)
         {
+            Input.location.Stop ();
             if (callback != null)
             {
                 callback.Call(gpsInfo);
@@ -729,7 +732,7 @@ public class NativeCall : MonoBehaviour
             yield break;
         }
            
-		gpsInfo = Input.location.lastData.latitude.ToString() + "," + Input.location.lastData.longitude.ToString ();
+		gpsInfo = Input.location.lastData.latitude.ToString(CultureInfo.InvariantCulture) + "," + Input.location.lastData.longitude.ToString (CultureInfo.InvariantCulture);
         Input.location.Stop ();
 
         if (callback != null)

@@ -827,6 +827,8 @@ public class UIDebugView : MonoBehaviour
         if (www.error != null)
         {
             XDebug.LogError(www.error);
+            isHotfix = false;
+            yield break;
         }
         else if (www.isDone)
         {
@@ -838,7 +840,7 @@ public class UIDebugView : MonoBehaviour
             {
                 XDebug.LogError("服务器清单文件缺失");
                 isHotfix = false;
-                yield return null;
+                yield break;
             }
         }
         var localFile = string.Format("{0}{1}.txt", XUtils.DataPath(), AppConfig.DataName);
@@ -1128,10 +1130,13 @@ public class UIDebugView : MonoBehaviour
             {
                 try
                 {
-                    if (logWriter != null)
+                    lock (locker)
                     {
-                        logWriter.WriteLine(message);
-                        logWriter.Flush();
+                        if (logWriter != null)
+                        {
+                            logWriter.WriteLine(message);
+                            logWriter.Flush();
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -1199,6 +1204,10 @@ public class UIDebugView : MonoBehaviour
                     form.AddBinaryData("file", bytes);
                     request.SetForm(form);
                     request.Send();
+                }
+                else
+                {
+                    isFinish = true;
                 }
             }
             else

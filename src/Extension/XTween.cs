@@ -633,9 +633,10 @@ namespace Extension
             targetPanel.MakePixelPerfect();
 
 			target.transform.position = from;
-            // Running tweens on the target are completed before new ones start, so a reused prop
-            // doesn't carry over an old spin or flight.
-            target.transform.DOKill(true);
+            // Running tweens on the target are killed without completing before new ones start,
+            // so a reused prop neither lands its old flight (moving it, playing its sound and
+            // callback) nor carries on an old spin.
+            target.transform.DOKill(false);
             XObject.SetAlpha(target, 1f);
 
             // The sprite name must contain an underscore. The part after the first one selects the

@@ -390,7 +390,7 @@ namespace Extension
             }
 
             // CallOnce is bound as the close handler, so the Lua function runs a single time.
-            UIWebView web = UIWebView.Create(func.CallOnce);
+            UIWebView web = UIWebView.Create(func != null ? func.CallOnce : (Action)null);
             web.OpenWebView(url);
         }
 

@@ -528,6 +528,7 @@ namespace Framework
                 else
                 {
                     func.Call((int)LoadStatus.LoadFail, 0);
+                    func.Dispose();
                     Extension.XDebug.LogError("Download error:" + www.error + ", progress:" + www.progress);
                     yield break;
                 }
@@ -578,6 +579,7 @@ namespace Framework
                 {
                     func.Call((int)LoadStatus.LoadFail, 0);
                     Extension.XDebug.LogError("Decompress file error:" + outfile);
+                    func.Dispose();
                     yield break;
                 }
             }
@@ -585,6 +587,7 @@ namespace Framework
             {
                 func.Call((int)LoadStatus.LoadFail, 0);
             }
+            func.Dispose();
         }
 
         private Thread DoTheadWork(ThreadStart work)

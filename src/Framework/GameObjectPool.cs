@@ -72,7 +72,9 @@ namespace Framework
 
         public void RecycleObjectToPool(string pool, GameObject po)
         {
-            if(_poolName.Equals(pool))
+            if(_poolName.Equals(pool) && _lstAvailableIds.Count >= _maxSize && !_dicAvailableObjs.ContainsKey(po.GetInstanceID()))
+                GameObject.Destroy(po); // the pool is full
+            else if(_poolName.Equals(pool))
                 AddObjectToPool(po);
             else
                 Debug.LogError("ReturnObjectToPool Error:" + _poolName);

@@ -120,7 +120,9 @@ namespace Framework
             LuaFunction func = lua.GetFunction(funcName, true);
             if (func != null)
             {
-                return func.Call(args);
+                object[] result = func.Call(args);
+                func.Dispose();
+                return result;
             }
             return null;
         }

@@ -22,6 +22,7 @@ namespace Framework
                 {
                     if (!(_socket is WebSocket))
                     {
+                        CloseConnect();
                         _socket = new WebSocket(OnSocketEvent);
                     }
                 }
@@ -29,6 +30,7 @@ namespace Framework
                 {
                     if (!(_socket is TcpSocket))
                     {
+                        CloseConnect();
                         _socket = new TcpSocket(OnSocketEvent);
                     }
                 }

@@ -50,10 +50,11 @@ namespace Framework {
             _socket.ReceiveTimeout = 1000;
             _socket.NoDelay = true;
             try {
-                _socket.BeginConnect(ip, port, new AsyncCallback(OnConnect), null);
+                _socket.BeginConnect(ip, port, new AsyncCallback(OnConnect), _socket);
             } catch (Exception e) {
                 XDebug.Log(e.Message);
                 Close();
+                Read((int)SocketState.Error);
             }
         }
 
@@ -83,20 +84,28 @@ namespace Framework {
 
         public void Close() {
             if (_socket != null) {
-                _socket.Close();
-                _socket = null;
+                TcpClient socket = _socket;
+                _socket = null; // first, so that the read this close ends sees no socket and reports Closed
+                socket.Close();
             }
             _offset = 0;
         }
 
         void OnConnect(IAsyncResult asr) {
-            _socket.EndConnect(asr);
+            if (_socket != null && asr.AsyncState != _socket) return; // a late callback of a socket closed before this one was opened
+            try {
+                _socket.EndConnect(asr);
+            } catch (Exception e) {
+                XDebug.Log(e.Message);
+                Read((int)SocketState.Error);
+                return;
+            }
             if (_socket.Connected) {
                 _offset = 0;
                 Read((int)SocketState.Connect);
                 try {
                     _outStream = _socket.GetStream();
-                    _outStream.BeginRead(_buffer, _offset, MaxRead - _offset, new AsyncCallback(OnRead), null);
+                    _outStream.BeginRead(_buffer, _offset, MaxRead - _offset, new AsyncCallback(OnRead), _socket);
                 } catch(Exception e) {
                     XDebug.Log(e.Message);
                     Read((int)SocketState.Error);
@@ -105,9 +114,10 @@ namespace Framework {
         }
 
         void OnRead(IAsyncResult asr) {
+            if (_socket != null && asr.AsyncState != _socket) return;
             int bytesRead = 0;
             try {
-                if (_socket != null) {
+                if (asr.AsyncState == _socket) {
                     lock (_socket.GetStream()) {
                         bytesRead = _socket.GetStream().EndRead(asr);
                     }
@@ -119,7 +129,7 @@ namespace Framework {
                 }
                 OnReceive(_buffer, bytesRead);
                 lock (_socket.GetStream()) {
-                    _socket.GetStream().BeginRead(_buffer, _offset, MaxRead - _offset, new AsyncCallback(OnRead), null);
+                    _socket.GetStream().BeginRead(_buffer, _offset, MaxRead - _offset, new AsyncCallback(OnRead), _socket);
                 }
             } catch (Exception e) {
                 XDebug.Log(e.Message);

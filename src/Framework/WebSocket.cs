@@ -106,12 +106,14 @@ namespace Framework {
         }
 
         void OnClosed(BestHTTP.WebSocket.WebSocket ws, UInt16 code, string message){
+            if (_socket != null && ws != _socket) return; // a late event of a socket closed before this one was opened
             XDebug.Log("WebSocket OnClose:" + message);
             Read((int)SocketState.Closed);
             _socket = null;
         }
 
         void OnError(BestHTTP.WebSocket.WebSocket ws, Exception ex){
+            if (_socket != null && ws != _socket) return;
             if(ex != null){
                 XDebug.Log("WebSocket OnError:" + ex.Message);
             }
@@ -120,6 +122,7 @@ namespace Framework {
         }
 
         void OnErrorDesc(BestHTTP.WebSocket.WebSocket ws, string reason){
+            if (_socket != null && ws != _socket) return;
             XDebug.Log("WebSocket OnErrorDesc:" + reason);
             Read((int)SocketState.Error);
             _socket = null;

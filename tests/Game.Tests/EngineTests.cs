@@ -232,6 +232,7 @@ public class EngineTests
         // As SingleBallsView registers a black (obstruct) ball; Lua then moves it.
         mgr.singleObstructBalls.AddBall(mgr.GetLogicalBall(9));
         mgr.singleTargetBalls.AddBall(mgr.GetLogicalBall(3));
+        mgr.singleTargetBalls.AddBall(mgr.GetLogicalBall(5));
         lua.AddPocketBall(9);
         lua.SetObstructBallsPos(new double[] { 100, -50 });
 
@@ -240,8 +241,10 @@ public class EngineTests
         Assert.False(mgr.VerifyBall(mgr.GetLogicalBall(9)));
         Assert.True(mgr.VerifyBall(mgr.GetLogicalBall(3)));
         Assert.False(mgr.VerifyBall(mgr.GetLogicalBall(0)));
-        lua.SetTargetBallsPos(new[] { 3 }, new double[] { -30, 40 });
-        Assert.Equal(new double[] { -30, 40 }, lua.GetTargetBallsPos());
+        // Only the numbered target balls move; ball 5 keeps its place.
+        double[] targets = lua.GetTargetBallsPos();
+        lua.SetTargetBallsPos(new[] { 3 }, new double[] { -30, 40, 60, 70 });
+        Assert.Equal(new double[] { -30, 40, targets[2], targets[3] }, lua.GetTargetBallsPos());
     }
 
     [Fact]

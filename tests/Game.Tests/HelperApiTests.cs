@@ -163,6 +163,33 @@ public class HelperApiTests : IDisposable
     }
 
     [Fact]
+    public void APropThrownAgainMidFlightFliesFromItsNewStartAndOnlyItsLastFlightLands()
+    {
+        TestSupport.InstallPackage();
+        TestSupport.StartApp();
+        GameObject prop = new GameObject("Prop");
+        prop.AddComponent<UISprite>();
+        prop.AddComponent<UISpriteAnimation>();
+        UISprite kiss = Widget<UISprite>("Kiss"), hammer = Widget<UISprite>("Hammer");
+        kiss.spriteName = "prop_kiss";
+        hammer.spriteName = "prop_hammer";
+        using (var logs = new TestSupport.LogCapture())
+        {
+            XTween.PlayProp(prop, kiss.gameObject, Vector3.zero, new Vector3(100, 0, 0), Fn("record('kiss')"));
+            EngineHost.Run(0.5f);
+            XTween.PlayProp(prop, hammer.gameObject, new Vector3(0, 200, 0), new Vector3(0, 300, 0), Fn("record('hammer')"));
+            EngineHost.Run(0.5f);
+            Assert.Equal(0f, prop.transform.position.x, 3);
+            Assert.InRange(prop.transform.position.y, 200f, 300f);
+            EngineHost.Run(2f);
+            Assert.Equal(new Vector3(0, 300, 0), prop.transform.position);
+            Assert.Equal("hammer", Calls());
+            Assert.False(logs.Has("snd_prop_kiss"));
+            Assert.True(logs.Has("snd_prop_hammer"));
+        }
+    }
+
+    [Fact]
     public void WindowsAndIconsFollowTheRunningTween()
     {
         UIWidget window = Widget<UIWidget>("Window");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -140,8 +141,18 @@ public class NativeCallTests : IDisposable
         Input.location.isEnabledByUser = enabled;
         Input.location.lastData = new LocationInfo(1.5f, 2.25f);
 
-        NativeCall.GetLocationInfo(Record());
-        EngineHost.Step();
+        // Where the locale writes a decimal comma, the fix is still written with points.
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            NativeCall.GetLocationInfo(Record());
+            EngineHost.Step();
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
 
         Assert.Equal(expected, Calls());
     }

@@ -49,14 +49,41 @@ public class SocketTests
             Assert.True(EngineHost.RunUntil(() => states().Length >= 9, 5), states());
             Assert.Equal("1 2 2 2 3", states());
         }
-        if (ws)
-        {
-            // A port nobody listens on: the connection fails with an error event.
-            net.SendConnect("ws://127.0.0.1:" + FreePort() + "/", 0);
-            Assert.True(EngineHost.RunUntil(() => states().Length >= 11, 5), states());
-            Assert.Equal("1 2 2 2 3 4", states());
-        }
+        // A port nobody listens on: the connection fails with an error event.
+        net.SendConnect(ws ? "ws://127.0.0.1:" + FreePort() + "/" : "127.0.0.1", FreePort());
+        Assert.True(EngineHost.RunUntil(() => states().Length >= 11, 5), states());
+        Assert.Equal("1 2 2 2 3 4", states());
         EngineHost.Reset();
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ASocketClosedAndReopenedKeepsTheNewConnectionWhenTheOldOneEnds(bool ws)
+    {
+        List<int> seen = new List<int>();
+        Action<int, byte[]> reader = (state, bytes) => { lock (seen) seen.Add(state); };
+        ISocket socket = ws ? (ISocket)new Framework.WebSocket(reader) : new TcpSocket(reader);
+        Func<int> connects = () => { lock (seen) return seen.Count(s => s == (int)SocketState.Connect); };
+        using (Server first = new Server(ws), second = new Server(ws))
+        {
+            socket.Connect(first.Host, first.Port);
+            first.Accept();
+            Assert.True(SpinWait.SpinUntil(() => connects() == 1, 5000));
+            socket.Close();
+            socket.Connect(second.Host, second.Port);
+            second.Accept();
+            Assert.True(SpinWait.SpinUntil(() => connects() == 2, 5000));
+            // The first server drops its end only now: what the old socket reports of it comes late.
+            first.Dispose();
+            Thread.Sleep(300);
+            byte[] sent = Packet("echo");
+            socket.Send(sent);
+            Assert.Equal(sent, second.Receive(sent.Length));
+            // The old socket may report its own close, but no error.
+            lock (seen) Assert.DoesNotContain((int)SocketState.Error, seen);
+            socket.Close();
+        }
     }
 
     public static IEnumerable<object[]> FramingCases()

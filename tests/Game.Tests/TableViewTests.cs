@@ -285,6 +285,12 @@ public class TableViewTests : IDisposable
         NGUIHost.Press(drag, false, At(180, 30));
         Assert.Contains("OnFreeMoveOver (0.0,-30.0,0.0)", Events());
         Near(new Vector3(-15, -30, 0), CueT.localPosition);
+        // A tap to aim, then a tap on the white with no drag: that tap aims nothing.
+        NGUIHost.Press(drag, true, At(300, 100));
+        NGUIHost.Press(drag, false, At(300, 100));
+        NGUIHost.Press(drag, true, At(0, -30));
+        NGUIHost.Press(drag, false, At(0, -30));
+        Near(new Vector3(-15, -30, 0), CueT.localPosition);
 
         // The opponent's ball in hand: Lua relays where the white goes, then where the cue points.
         lua.freedom = (int)Freedom.Full;
@@ -364,6 +370,12 @@ public class TableViewTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => lua.gameState == (int)GameState.Shoot, 10));
         Assert.Contains("OnObstructBallOver", Events());
         Near(Ball(1), Find("Balls/ball_1").transform.position);
+
+        // The next puzzle has no ball 2: its overlays leave the table, ball 1's follow it.
+        lua.LayoutSingleBalls(new double[] { 0, -200, 0, 50, 0, 0 });
+        EngineHost.Step();
+        Assert.False(Visible(Find("Balls/shadow_2")) || Visible(Find("Balls/specular_2")));
+        Assert.True(Visible(Find("Balls/shadow_1")) && Visible(Find("Balls/specular_1")));
     }
 
     [Fact]

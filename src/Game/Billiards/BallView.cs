@@ -98,8 +98,8 @@ namespace Game.Billiards
                 {
                     _target.localPosition = _transform.position;
                 }
-                // Off-table balls hide shadow and highlight, but nothing here shows them again on
-                // return.
+                // Off-table balls hide shadow and highlight; back on the table, the positions set
+                // above (z 0 and 30) show them again.
                 if (_position.z < 0)
                 {
                     _shadow.SetVisible(false);

@@ -110,14 +110,14 @@ namespace Game.Billiards
                             dragHand.transform.SetLocalZ(60);
                         }
                         break;
-                    // Unlike Half and Full, this case never hides dragAreaFull and keeps the half
-                    // area visible for an opponent too.
                     case Freedom.DArea:
                         gameObject.SetActive(true);
                         dragSign.transform.position = ballMgr.GetWhitePosition();
                         dragAreaHalf.SetVisible(true);
+                        dragAreaFull.SetVisible(false);
                         if (!ballMgr.IsSingleGame() && !ballMgr.IsSelfRound())
                         {
+                            dragAreaHalf.SetVisible(false);
                             dragArrow.SetVisible(false);
                             dragHand.SetVisible(false);
                         }

@@ -73,6 +73,7 @@ namespace Game.Billiards
                 if (isPress && IsFreedomTouch())
                 {
                     _isFreedomTouch = true;  //母球上按下
+                    _isQuickPosition = false; // a press on the cue ball is no quick-position tap
                     messager.Broadcast("Freedom_Drag", true);
                 }
                 else

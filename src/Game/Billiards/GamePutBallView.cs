@@ -28,6 +28,7 @@ namespace Game.Billiards
 					// Stopping first restarts the animation from the beginning if a second request
 					// comes in while one is running.
 					this.StopCoroutine("PlayPutBallAnimation");
+					PutBallData.isMovePutBallBox = false;
 					this.StartCoroutine("PlayPutBallAnimation");
 					break;
 			}

@@ -100,8 +100,8 @@ namespace Game.Billiards
                     _target.localPosition = _transform.position;
                 }
 
-                // Once hidden here, the shadow and specular are never shown again within this
-                // class.
+                // Hidden here while the ball is off the table; back on it, the positions set above
+                // (z 0 and 30) show the shadow and specular again.
                 if (_position.z < 0f)
                 {
                     _shadow.SetVisible(false);

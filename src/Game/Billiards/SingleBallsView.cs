@@ -185,10 +185,14 @@ namespace Game.Billiards
         private void ClearBalls()
         {
             // This destroys only the ball objects. The shadow, specular and target overlays stay
-            // in place.
+            // in place, hidden until a ball of the next layout shows its own again.
             int len = this.desBalls.Count;
             for (int i = 0; i < len; i++)
             {
+                string number = desBalls[i].name.Split('_')[1];
+                base.transform.Find("shadow_" + number).SetVisible(false);
+                base.transform.Find("specular_" + number).SetVisible(false);
+                base.transform.Find("target_" + number).SetVisible(false);
                 Destroy(desBalls[i].gameObject);
             }
             this.desBalls.Clear();

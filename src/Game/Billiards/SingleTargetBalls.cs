@@ -67,7 +67,7 @@ namespace Game.Billiards
             {
                 ball = _targetBalls[j / 2];
 
-                if (ball.number == numbers[idx])
+                if (idx < numbers.Length && ball.number == numbers[idx])
                 {
                     if (ball.state != 1)
                     {
