@@ -198,8 +198,8 @@ namespace Extension
 
         public static void SetParent(GameObject go, GameObject parent)
         {
-            // Changing the parent directly does not keep the world position, so the local
-            // transform is reused under the new parent. NGUI rects cache their parent and anchors,
+            // Setting the parent keeps the world position, so the local transform changes
+            // under the new parent. NGUI rects cache their parent and anchors,
             // so ParentHasChanged makes the rect pick up the new hierarchy.
             go.transform.parent = parent.transform;
 
@@ -223,7 +223,7 @@ namespace Extension
         {
             // The clone is created under the same parent. The local transform and layer are then
             // copied again explicitly, so the copy lines up with the source.
-            GameObject new_go = GameObject.Instantiate(go, go.transform.parent) as GameObject;
+            GameObject new_go = GameObject.Instantiate(go, go.transform.parent);
             new_go.transform.localPosition = go.transform.localPosition;
             new_go.transform.localRotation = go.transform.localRotation;
             new_go.transform.localScale = go.transform.localScale;
@@ -1101,8 +1101,8 @@ namespace Extension
                 // pulled down past its top limit by more than overHeight units (200 by default).
                 scroll.onDragFinished = delegate
                 {
-                    Vector3 cor = panel.CalculateConstrainOffset(scroll.bounds.min, scroll.bounds.max);
-                    if (cor.y > overHeight && func != null)
+                    Vector3 constraintOffset = panel.CalculateConstrainOffset(scroll.bounds.min, scroll.bounds.max);
+                    if (constraintOffset.y > overHeight && func != null)
                     {
                         func.Call();
                     }
