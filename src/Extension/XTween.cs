@@ -34,7 +34,7 @@ namespace Extension
                 tween = go.AddComponent<UIPlayTween>();
             }
             if (func != null)
-                EventDelegate.Add(tween.onFinished, new EventDelegate.Callback(func.CallOnce), true);
+                EventDelegate.Add(tween.onFinished, func.CallOnce, true);
             tween.Play(forward);
         }
 
@@ -69,7 +69,7 @@ namespace Extension
             }
             tween.tweenGroup = group;
             if (func != null)
-                EventDelegate.Add(tween.onFinished, new EventDelegate.Callback(func.CallOnce), true);
+                EventDelegate.Add(tween.onFinished, func.CallOnce, true);
             tween.Play(forward);
         }
 
@@ -83,7 +83,7 @@ namespace Extension
             tween.tweenGroup = group;
             tween.resetOnPlay = resetOnPlay;
             if (func != null)
-                EventDelegate.Add(tween.onFinished, new EventDelegate.Callback(func.CallOnce), true);
+                EventDelegate.Add(tween.onFinished, func.CallOnce, true);
             tween.Play(forward);
         }
 
@@ -240,8 +240,8 @@ namespace Extension
 
         public static void Color(GameObject go, float duration, Color color)
         {
-            UIWidget widet = go.GetComponent<UIWidget>();
-            DOTween.To(() => widet.color, a => widet.color = a, color, duration);
+            UIWidget widget = go.GetComponent<UIWidget>();
+            DOTween.To(() => widget.color, a => widget.color = a, color, duration);
         }
 
 		public static void Alpha(GameObject go, float duration, float alpha)
@@ -378,21 +378,21 @@ namespace Extension
         // 播放皮肤动画
         public static void PlayDragonBones(GameObject go, string animation)
         {
-            var dbPanel = go.GetComponent<DragonBones.UnityArmatureComponent>();
-            if (dbPanel != null)
+            var armatureComponent = go.GetComponent<DragonBones.UnityArmatureComponent>();
+            if (armatureComponent != null)
             {
-                dbPanel.animation.Play(animation, -1);
+                armatureComponent.animation.Play(animation, -1);
             }
         }
 
         // Flip皮肤动画
         public static void FlipDragonBones(GameObject go, bool x, bool y)
         {
-            var dbPanel = go.GetComponent<DragonBones.UnityArmatureComponent>();
-            if (dbPanel != null)
+            var armatureComponent = go.GetComponent<DragonBones.UnityArmatureComponent>();
+            if (armatureComponent != null)
             {
-                dbPanel.armature.flipX=(x);
-                dbPanel.armature.flipY = (y);
+                armatureComponent.armature.flipX = x;
+                armatureComponent.armature.flipY = y;
             }
 
         }
@@ -491,7 +491,7 @@ namespace Extension
             var anim = go.GetComponent<UISpriteAnimation>();
             anim.enabled = true;
             if (func != null)
-                anim.OnComplete = new EventDelegate.Callback(func.CallOnce);
+                anim.OnComplete = func.CallOnce;
             else
                 anim.OnComplete = null;
             anim.Play();
@@ -503,7 +503,7 @@ namespace Extension
             anim.namePrefix = prefix;
             anim.enabled = true;
             if (func != null)
-                anim.OnComplete = new EventDelegate.Callback(func.CallOnce);
+                anim.OnComplete = func.CallOnce;
             else
                 anim.OnComplete = null;
             anim.Play();
@@ -514,7 +514,7 @@ namespace Extension
             var anim = go.GetComponent<UISpriteAnimation>();
             anim.enabled = true;
             if (func != null)
-                anim.OnComplete = new EventDelegate.Callback(func.CallOnce);
+                anim.OnComplete = func.CallOnce;
             else
                 anim.OnComplete = null;
             // With isReset the animation restarts through ResetToBeginning instead of Play.
@@ -534,8 +534,7 @@ namespace Extension
             string spriteName = originalSprite.spriteName;
             // The last two characters of the source sprite name are replaced with "01", so
             // "fire05" becomes "fire01". The name needs at least two characters.
-            string spriteName2 = spriteName.Substring(0, spriteName.Length - 2) + "01";
-            targetSprite.spriteName = spriteName2;
+            targetSprite.spriteName = spriteName.Substring(0, spriteName.Length - 2) + "01";
 
             UISpriteAnimation targetAni = go.GetComponent<UISpriteAnimation>();
             UISpriteAnimation originalAni = source.GetComponent<UISpriteAnimation>();
@@ -555,7 +554,7 @@ namespace Extension
             anim.RebuildSpriteList();
 			anim.enabled = true;
 			if (func != null)
-				anim.OnComplete = new EventDelegate.Callback(func.CallOnce);
+				anim.OnComplete = func.CallOnce;
 			else
 				anim.OnComplete = null;
 			anim.Play();
@@ -626,11 +625,11 @@ namespace Extension
         public static void PlayProp(GameObject target, GameObject source, Vector3 from, Vector3 to, LuaInterface.LuaFunction func)
         {
             // 复制纹理
-            UISprite targetPanel = target.GetComponent<UISprite>();
-            UISprite sourcePanel = source.GetComponent<UISprite>();
-            targetPanel.atlas = sourcePanel.atlas;
-            targetPanel.spriteName = sourcePanel.spriteName;
-            targetPanel.MakePixelPerfect();
+            UISprite targetSprite = target.GetComponent<UISprite>();
+            UISprite sourceSprite = source.GetComponent<UISprite>();
+            targetSprite.atlas = sourceSprite.atlas;
+            targetSprite.spriteName = sourceSprite.spriteName;
+            targetSprite.MakePixelPerfect();
 
 			target.transform.position = from;
             // Running tweens on the target are killed without completing before new ones start,
@@ -642,7 +641,7 @@ namespace Extension
             // The sprite name must contain an underscore. The part after the first one selects the
             // frame prefix, the spin, the sound name and the frame rate, and without an underscore
             // this indexing throws.
-            string prefix = sourcePanel.spriteName.Split('_')[1];
+            string prefix = sourceSprite.spriteName.Split('_')[1];
 
             // Only these props spin, turning two full circles during the one-second flight.
             bool bRotate = (prefix.StartsWith("tomato") || prefix.StartsWith("egg") || prefix.StartsWith("bomb"));
@@ -657,19 +656,19 @@ namespace Extension
             }
 
             // 设置动画
-            UISpriteAnimation panelAni = target.GetComponent<UISpriteAnimation>();
-            panelAni.loop = false;
-            panelAni.Snap = true;
-            panelAni.namePrefix = prefix;
+            UISpriteAnimation targetAni = target.GetComponent<UISpriteAnimation>();
+            targetAni.loop = false;
+            targetAni.Snap = true;
+            targetAni.namePrefix = prefix;
             // maxFrame 0 is set for every prop before the hit frames play.
-            panelAni.maxFrame = 0;
+            targetAni.maxFrame = 0;
             if (prefix.StartsWith("hammer"))
             {
-                panelAni.framesPerSecond = 5;
+                targetAni.framesPerSecond = 5;
             }
             else
             {
-                panelAni.framesPerSecond = 8;
+                targetAni.framesPerSecond = 8;
             }
 
             // 匀速飞行
@@ -697,23 +696,23 @@ namespace Extension
         public static void PlayRocketProp1(GameObject target, GameObject source, Vector3 from, Vector3 to)
         {
             // 复制纹理
-            UISprite targetPanel = target.GetComponent<UISprite>();
-            UISprite sourcePanel = source.GetComponent<UISprite>();
-            targetPanel.atlas = sourcePanel.atlas;
-            targetPanel.spriteName = "anim01";
-            targetPanel.MakePixelPerfect();
+            UISprite targetSprite = target.GetComponent<UISprite>();
+            UISprite sourceSprite = source.GetComponent<UISprite>();
+            targetSprite.atlas = sourceSprite.atlas;
+            targetSprite.spriteName = "anim01";
+            targetSprite.MakePixelPerfect();
 
             target.transform.position = from;
             XObject.SetAlpha(target, 1f);
 
             // 设置帧动画
-            UISpriteAnimation panelAni = target.GetComponent<UISpriteAnimation>();
-            panelAni.namePrefix = "anim";
-            panelAni.maxFrame = 0;
-            panelAni.framesPerSecond = 10;
-            panelAni.loop = true;
-            panelAni.enabled = true;
-            panelAni.Play();
+            UISpriteAnimation targetAni = target.GetComponent<UISpriteAnimation>();
+            targetAni.namePrefix = "anim";
+            targetAni.maxFrame = 0;
+            targetAni.framesPerSecond = 10;
+            targetAni.loop = true;
+            targetAni.enabled = true;
+            targetAni.Play();
 
             // 计算n坐标到目标临时坐标的角度,并转向
             float angle = Mathf.Atan(Mathf.Abs(to.x - from.x) / Mathf.Abs(to.y - from.y)) * 180 / Mathf.PI;
@@ -771,11 +770,11 @@ namespace Extension
         public static void PlayKnifeProp1(GameObject target, GameObject source, Vector3 from)
         {
             // 复制纹理
-            UISprite targetPanel = target.GetComponent<UISprite>();
-            UISprite sourcePanel = source.GetComponent<UISprite>();
-            targetPanel.atlas = sourcePanel.atlas;
-            targetPanel.spriteName = sourcePanel.spriteName;
-            targetPanel.MakePixelPerfect();
+            UISprite targetSprite = target.GetComponent<UISprite>();
+            UISprite sourceSprite = source.GetComponent<UISprite>();
+            targetSprite.atlas = sourceSprite.atlas;
+            targetSprite.spriteName = sourceSprite.spriteName;
+            targetSprite.MakePixelPerfect();
 
             target.transform.position = from;
             XObject.SetAlpha(target, 1f);
@@ -783,20 +782,20 @@ namespace Extension
 
         public static void PlayKnifeProp2(GameObject target, Vector3 to, LuaInterface.LuaFunction func)
         {
-            UISprite targetPanel = target.GetComponent<UISprite>();
+            UISprite targetSprite = target.GetComponent<UISprite>();
             string prefix = "knife";
-            targetPanel.spriteName = prefix + "_00";
+            targetSprite.spriteName = prefix + "_00";
             // -720 * 4 adds eight clockwise turns over the one-second flight.
             target.transform.DORotate(new Vector3(0, 0, -720 * 4), 1, RotateMode.LocalAxisAdd);
             Tweener tweener = target.transform.DOMove(to, 1);
 
             // 设置动画
-            UISpriteAnimation panelAni = target.GetComponent<UISpriteAnimation>();
-            panelAni.loop = false;
-            panelAni.Snap = true;
-            panelAni.namePrefix = prefix;
-            panelAni.maxFrame = 0;
-            panelAni.framesPerSecond = 8;
+            UISpriteAnimation targetAni = target.GetComponent<UISpriteAnimation>();
+            targetAni.loop = false;
+            targetAni.Snap = true;
+            targetAni.namePrefix = prefix;
+            targetAni.maxFrame = 0;
+            targetAni.framesPerSecond = 8;
 
             tweener.OnComplete(() =>
             {
@@ -809,8 +808,7 @@ namespace Extension
         {
             // A second call while the icon is still moving or shaking is ignored, so shakes never
             // stack or drift the resting position.
-            bool bTw = DOTween.IsTweening(go.transform);
-            if (bTw)
+            if (DOTween.IsTweening(go.transform))
                 return;
             Vector3 pos = go.GetLocalPosition();
             // pos is captured by the callbacks, so subtracting 15 later returns the icon exactly
@@ -831,8 +829,7 @@ namespace Extension
 
         public static void ShakeIcon(GameObject go, LuaInterface.LuaFunction func)
         {
-            bool bTw = DOTween.IsTweening(go.transform);
-            if (bTw)
+            if (DOTween.IsTweening(go.transform))
                 return;
 
             Vector3 pos = go.GetLocalPosition();
@@ -868,8 +865,7 @@ namespace Extension
             Vector3[] new_p = new Vector3[n - 1];
             for (int i = 0; i < n - 1; i++)
             {
-                Vector3 new_x = (1 - t) * p[i] + t * p[i + 1];//直线运动公式
-                new_p[i] = new_x;
+                new_p[i] = (1 - t) * p[i] + t * p[i + 1];//直线运动公式
             }
             return Bezier(new_p, t);//递归调用，直到只剩一个坐标
         }
@@ -880,27 +876,27 @@ namespace Extension
             int path_num = 4;
             int curve = 360;
             Vector3 diff_pos = to - from;
-            Vector3 normal = new Vector3(0, 1, 0);
+            Vector3 normal = Vector3.up;
             Vector3.OrthoNormalize(ref diff_pos, ref normal);
             // OrthoNormalize makes normal a unit vector perpendicular to the from-to direction, so
             // the middle control point sits curve units off the straight line. For example, from
             // (0,0,0) to (200,0,0) leaves normal at (0,1,0) and puts mid_pos at (100,360,0).
             Vector3 mid_pos = (to + from) * 0.5f + normal * curve;
             Vector3[] p = new Vector3[] { from, mid_pos, to };
-            Vector3[] pathPoss = new Vector3[path_num + 1];
+            Vector3[] pathPoints = new Vector3[path_num + 1];
             for (int i = 0; i <= path_num; i++)
             {
                 // This samples the quadratic curve at t = 0, 0.25, 0.5, 0.75 and 1. In the example
                 // above, t = 0.5 gives 0.25*from + 0.5*mid + 0.25*to = (100,180,0), so the peak
                 // reaches half of curve.
-                pathPoss[i] = Bezier(p, (float)i / ((float)path_num));
+                pathPoints[i] = Bezier(p, (float)i / path_num);
             }
             // The object snaps to the first sample before the tween starts, so any earlier
             // position has no effect on the path.
-            go.transform.localPosition = pathPoss[0];
+            go.transform.localPosition = pathPoints[0];
             // CatmullRom passes smoothly through all five sampled points, which makes the five
             // samples enough to trace the arc.
-            Tweener tweener = go.transform.DOLocalPath(pathPoss, duration, PathType.CatmullRom);
+            Tweener tweener = go.transform.DOLocalPath(pathPoints, duration, PathType.CatmullRom);
             AnimationCurve animCurve = new AnimationCurve();
             // The first and last keys have slope 2 and the middle key is flat at 0.6, so the
             // flight is fast at both ends and slower around 60% of the time.
@@ -917,19 +913,19 @@ namespace Extension
         {
             int path_num = 4;
             Vector3 diff_pos = to - from;
-            Vector3 normal = new Vector3(0, 1, 0);
+            Vector3 normal = Vector3.up;
             Vector3.OrthoNormalize(ref diff_pos, ref normal);
             // curve is multiplied by a unit normal, so it is a distance in the same local units as
             // from and to. A negative value bends the arc to the other side.
             Vector3 mid_pos = (to + from) * 0.5f + normal * curve;
             Vector3[] p = new Vector3[] { from, mid_pos, to };
-            Vector3[] pathPoss = new Vector3[path_num + 1];
+            Vector3[] pathPoints = new Vector3[path_num + 1];
             for (int i = 0; i <= path_num; i++)
             {
-                pathPoss[i] = Bezier(p, (float)i / ((float)path_num));
+                pathPoints[i] = Bezier(p, (float)i / path_num);
             }
-            go.transform.localPosition = pathPoss[0];
-            Tweener tweener = go.transform.DOLocalPath(pathPoss, duration, PathType.CatmullRom);
+            go.transform.localPosition = pathPoints[0];
+            Tweener tweener = go.transform.DOLocalPath(pathPoints, duration, PathType.CatmullRom);
             AnimationCurve animCurve = new AnimationCurve();
             // These keys start with slope 1 and end with slope 0, so the flight eases out as it
             // reaches its end.

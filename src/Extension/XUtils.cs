@@ -126,8 +126,7 @@ namespace Extension
 
         public static string LoadAssetPath()
         {
-            string path = "Assets/GameFramework/ResLoad/";
-            return path;
+            return "Assets/GameFramework/ResLoad/";
         }
 
         public static int GetPlatform()
@@ -189,8 +188,7 @@ namespace Extension
             sb.Append(System.DateTime.Now.Ticks);
             sb.Append(SystemInfo.deviceUniqueIdentifier);
             sb.Append(UnityEngine.Random.Range(0, int.MaxValue));
-            string value = MD5(sb.ToString());
-            return value;
+            return MD5(sb.ToString());
         }
 
         public static double GetTime()
@@ -307,19 +305,19 @@ namespace Extension
                 // Suffixes and multipliers are matched by index; the first suffix found wins and
                 // is removed before parsing, e.g. "1,5K" after comma removal becomes "15K" and
                 // gives 15000.
-                double[] values = new double[] { 1000000000000, 1000000000, 1000000, 1000 };
-                string[] strs = new string[] { "T", "B", "M", "K" };
+                double[] multipliers = new double[] { 1000000000000, 1000000000, 1000000, 1000 };
+                string[] suffixes = new string[] { "T", "B", "M", "K" };
                 source = source.ToUpper().Replace(",", string.Empty);
-                for (int n = 0; n < strs.Length; n++)
+                for (int n = 0; n < suffixes.Length; n++)
                 {
-                    if (source.Contains(strs[n]))
+                    if (source.Contains(suffixes[n]))
                     {
-                        source = source.Replace(strs[n], string.Empty);
+                        source = source.Replace(suffixes[n], string.Empty);
                         // A failed parse leaves val at 0, so unreadable input always yields 0
                         // rather than an error.
                         if (double.TryParse(source, out val))
                         {
-                            val *= values[n];
+                            val *= multipliers[n];
                         }
 
                         return val;
@@ -429,21 +427,19 @@ namespace Extension
             return strText;
         }
 
-        public static string UrlToName(string spriteName)
+        public static string UrlToName(string url)
         {
             // Takes the text between the last slash and the last dot, e.g. "ui/icons/coin.png"
             // gives "coin".
-            int start = spriteName.LastIndexOf("/") + 1;
-            int end = spriteName.LastIndexOf(".");
-            string name = spriteName.Substring(start, end - start);
-            return name;
+            int start = url.LastIndexOf("/") + 1;
+            int end = url.LastIndexOf(".");
+            return url.Substring(start, end - start);
         }
 
         public static GameObject LoadPrefab(string name)
         {
             var mgr = GetResManager();
-            var go = mgr.LoadPrefab(name);
-            return go;
+            return mgr.LoadPrefab(name);
         }
 
         public static GameObject RefPrefab(GameObject go, bool isActiveAtInstantiate = true)
@@ -780,10 +776,10 @@ namespace Extension
             return wrapContent.ListBottomDirectionOfClipBottom();
         }
 
-        public static void MoveWrapScrollItemToCenter(GameObject go, bool isFroward, int swapIndex, int cycle, float duration)
+        public static void MoveWrapScrollItemToCenter(GameObject go, bool isForward, int swapIndex, int cycle, float duration)
         {
             var wrapContent = go.GetComponent<UISwapMoveScrollView>();
-            wrapContent.MoveItemToCenter(isFroward, swapIndex, cycle, duration);
+            wrapContent.MoveItemToCenter(isForward, swapIndex, cycle, duration);
         }
 
         public static void SetMoveWrapScrollMoveType(GameObject go, int typeIndex)
@@ -792,10 +788,10 @@ namespace Extension
             wrapContent.SetMoveType(typeIndex);
         }
 
-        public static void ReplaceDragParent(GameObject go, GameObject go2)
+        public static void ReplaceDragParent(GameObject go, GameObject scrollViewGo)
         {
             var listener = go.GetComponent<UIDragScrollView>();
-            var scrollView = go2.GetComponent<UIScrollView>();
+            var scrollView = scrollViewGo.GetComponent<UIScrollView>();
             listener.scrollView = scrollView;
         }
 
@@ -1001,7 +997,7 @@ namespace Extension
             GameObject res = LoadPrefab(name);
             // The instance is reparented, placed at the parent's origin with unit scale and
             // activated, whatever state the prefab was saved in.
-            GameObject go = GameObject.Instantiate(res) as GameObject;
+            GameObject go = GameObject.Instantiate(res);
             go.transform.parent = parent;
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
