@@ -7,12 +7,12 @@ public class MotionArgsWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(MotionArgs), typeof(System.Object), null);
-		L.RegFunction("New", new LuaInterface.LuaCSFunction(_CreateMotionArgs));
+		L.RegFunction("New", _CreateMotionArgs);
 		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
-		L.RegVar("target", new LuaInterface.LuaCSFunction(get_target), new LuaInterface.LuaCSFunction(set_target));
-		L.RegVar("duration", new LuaInterface.LuaCSFunction(get_duration), new LuaInterface.LuaCSFunction(set_duration));
-		L.RegVar("delay", new LuaInterface.LuaCSFunction(get_delay), new LuaInterface.LuaCSFunction(set_delay));
-		L.RegVar("ease", new LuaInterface.LuaCSFunction(get_ease), new LuaInterface.LuaCSFunction(set_ease));
+		L.RegVar("target", get_target, set_target);
+		L.RegVar("duration", get_duration, set_duration);
+		L.RegVar("delay", get_delay, set_delay);
+		L.RegVar("ease", get_ease, set_ease);
 		L.EndClass();
 	}
 

@@ -6,16 +6,16 @@ public class UISliderRangeWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(UISliderRange), typeof(UnityEngine.MonoBehaviour), null);
-		L.RegFunction("SetRange", new LuaCSFunction(UISliderRangeWrap.SetRange));
-		L.RegFunction("OnValueChanged", new LuaCSFunction(UISliderRangeWrap.OnValueChanged));
-		L.RegFunction("GetValue", new LuaCSFunction(UISliderRangeWrap.GetValue));
-		L.RegFunction("__eq", new LuaCSFunction(UISliderRangeWrap.Lua_Equals));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("lbValue", new LuaCSFunction(UISliderRangeWrap.get_lbValue), new LuaCSFunction(UISliderRangeWrap.set_lbValue));
-		L.RegVar("goMax", new LuaCSFunction(UISliderRangeWrap.get_goMax), new LuaCSFunction(UISliderRangeWrap.set_goMax));
-		L.RegVar("transChips", new LuaCSFunction(UISliderRangeWrap.get_transChips), new LuaCSFunction(UISliderRangeWrap.set_transChips));
-		L.RegVar("frameName", new LuaCSFunction(UISliderRangeWrap.get_frameName), new LuaCSFunction(UISliderRangeWrap.set_frameName));
-		L.RegVar("bPlayingMaxAnima", new LuaCSFunction(UISliderRangeWrap.get_bPlayingMaxAnima), new LuaCSFunction(UISliderRangeWrap.set_bPlayingMaxAnima));
+		L.RegFunction("SetRange", SetRange);
+		L.RegFunction("OnValueChanged", OnValueChanged);
+		L.RegFunction("GetValue", GetValue);
+		L.RegFunction("__eq", Lua_Equals);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("lbValue", get_lbValue, set_lbValue);
+		L.RegVar("goMax", get_goMax, set_goMax);
+		L.RegVar("transChips", get_transChips, set_transChips);
+		L.RegVar("frameName", get_frameName, set_frameName);
+		L.RegVar("bPlayingMaxAnima", get_bPlayingMaxAnima, set_bPlayingMaxAnima);
 		L.EndClass();
 	}
 
@@ -34,8 +34,7 @@ public class UISliderRangeWrap
 			long min = LuaDLL.tolua_checkint64(L, 2);
 			long max = LuaDLL.tolua_checkint64(L, 3);
 			long value = LuaDLL.tolua_checkint64(L, 4);
-			// The fifth argument must be a Lua function; nil is rejected by the check, so a script
-			// cannot pass nil here to clear the callback.
+			// The fifth argument is a Lua function, or nil to clear the callback.
 			LuaFunction fun = ToLua.CheckLuaFunction(L, 5);
 			uISliderRange.SetRange(min, max, value, fun);
 			result = 0;
@@ -76,8 +75,8 @@ public class UISliderRangeWrap
 			ToLua.CheckArgsCount(L, 1);
 			UISliderRange uISliderRange = (UISliderRange)ToLua.CheckObject<UISliderRange>(L, 1);
 			// Pushed back as a 64-bit integer to match how SetRange accepts it.
-			long array = uISliderRange.GetValue();
-			LuaDLL.tolua_pushint64(L, array);
+			long value = uISliderRange.GetValue();
+			LuaDLL.tolua_pushint64(L, value);
 			result = 1;
 		}
 		catch (Exception e)
@@ -96,9 +95,9 @@ public class UISliderRangeWrap
 			ToLua.CheckArgsCount(L, 2);
 			// Both operands go through UnityEngine.Object equality, so a destroyed component
 			// compares equal to nil rather than only by reference.
-			UnityEngine.Object @object = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object object2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			bool value = @object == object2;
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool value = arg0 == arg1;
 			LuaDLL.lua_pushboolean(L, value);
 			result = 1;
 		}
@@ -116,8 +115,8 @@ public class UISliderRangeWrap
 		int result;
 		try
 		{
-			// The getters use an unchecked cast instead of CheckObject; a wrong or nil target
-			// throws here and the catch reports it as indexing a nil value.
+			// The getters use an unchecked cast instead of CheckObject; a nil target throws here
+			// and the catch reports it as indexing a nil value.
 			obj = ToLua.ToObject(L, 1);
 			UISliderRange uISliderRange = (UISliderRange)obj;
 			UILabel lbValue = uISliderRange.lbValue;
@@ -289,8 +288,7 @@ public class UISliderRangeWrap
 		{
 			obj = ToLua.ToObject(L, 1);
 			UISliderRange uISliderRange = (UISliderRange)obj;
-			// CheckString rejects non-string values, so the field is only replaced by a string
-			// from Lua.
+			// CheckString takes a string, a number or nil from Lua.
 			string frameName = ToLua.CheckString(L, 2);
 			uISliderRange.frameName = frameName;
 			result = 0;

@@ -6,17 +6,17 @@ public class UISliderValueWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(UISliderValue), typeof(UnityEngine.MonoBehaviour), null);
-		L.RegFunction("SetLuaFunCall", new LuaCSFunction(UISliderValueWrap.SetLuaFunCall));
-		L.RegFunction("ClearLuaFun", new LuaCSFunction(UISliderValueWrap.ClearLuaFun));
-		L.RegFunction("SetRange", new LuaCSFunction(UISliderValueWrap.SetRange));
-		L.RegFunction("SetValue", new LuaCSFunction(UISliderValueWrap.SetValue));
-		L.RegFunction("GetValue", new LuaCSFunction(UISliderValueWrap.GetValue));
-		L.RegFunction("OnValueChanged", new LuaCSFunction(UISliderValueWrap.OnValueChanged));
-		L.RegFunction("__eq", new LuaCSFunction(UISliderValueWrap.Lua_Equals));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("lbValue", new LuaCSFunction(UISliderValueWrap.get_lbValue), new LuaCSFunction(UISliderValueWrap.set_lbValue));
-		L.RegVar("goValue", new LuaCSFunction(UISliderValueWrap.get_goValue), new LuaCSFunction(UISliderValueWrap.set_goValue));
-		L.RegVar("goMax", new LuaCSFunction(UISliderValueWrap.get_goMax), new LuaCSFunction(UISliderValueWrap.set_goMax));
+		L.RegFunction("SetLuaFunCall", SetLuaFunCall);
+		L.RegFunction("ClearLuaFun", ClearLuaFun);
+		L.RegFunction("SetRange", SetRange);
+		L.RegFunction("SetValue", SetValue);
+		L.RegFunction("GetValue", GetValue);
+		L.RegFunction("OnValueChanged", OnValueChanged);
+		L.RegFunction("__eq", Lua_Equals);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("lbValue", get_lbValue, set_lbValue);
+		L.RegVar("goValue", get_goValue, set_goValue);
+		L.RegVar("goMax", get_goMax, set_goMax);
 		L.EndClass();
 	}
 
@@ -26,8 +26,7 @@ public class UISliderValueWrap
 		int result;
 		try
 		{
-			// Exactly the slider and one Lua function; ClearLuaFun is the only way from Lua to
-			// drop the callback.
+			// Exactly the slider and one Lua function; nil, like ClearLuaFun, drops the callback.
 			ToLua.CheckArgsCount(L, 2);
 			UISliderValue uISliderValue = (UISliderValue)ToLua.CheckObject<UISliderValue>(L, 1);
 			LuaFunction pFunCall = ToLua.CheckLuaFunction(L, 2);
@@ -73,11 +72,11 @@ public class UISliderValueWrap
 			long max = LuaDLL.tolua_checkint64(L, 3);
 			// Current value shares the 64-bit path of min and max so it stays exact within that
 			// range.
-			long num = LuaDLL.tolua_checkint64(L, 4);
+			long value = LuaDLL.tolua_checkint64(L, 4);
 			// reverse is read as a Lua number and truncated toward zero by the cast, so 1.9
 			// becomes 1 and -0.5 becomes 0.
 			int reverse = (int)LuaDLL.luaL_checknumber(L, 5);
-			uISliderValue.SetRange(min, max, num, reverse);
+			uISliderValue.SetRange(min, max, value, reverse);
 			result = 0;
 		}
 		catch (Exception e)
@@ -116,8 +115,8 @@ public class UISliderValueWrap
 			ToLua.CheckArgsCount(L, 1);
 			UISliderValue uISliderValue = (UISliderValue)ToLua.CheckObject<UISliderValue>(L, 1);
 			// Returned as a 64-bit integer, the same width SetValue and SetRange take.
-			long array = uISliderValue.GetValue();
-			LuaDLL.tolua_pushint64(L, array);
+			long value = uISliderValue.GetValue();
+			LuaDLL.tolua_pushint64(L, value);
 			result = 1;
 		}
 		catch (Exception e)
@@ -154,11 +153,11 @@ public class UISliderValueWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object @object = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object object2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// Uses Unity's overloaded equality so a destroyed slider equals nil in Lua
 			// comparisons.
-			bool value = @object == object2;
+			bool value = arg0 == arg1;
 			LuaDLL.lua_pushboolean(L, value);
 			result = 1;
 		}
@@ -176,8 +175,8 @@ public class UISliderValueWrap
 		int result;
 		try
 		{
-			// Missing or wrong-typed target surfaces through the catch as an index-on-nil error
-			// naming the field.
+			// A missing target surfaces through the catch as an index-on-nil error naming the
+			// field.
 			obj = ToLua.ToObject(L, 1);
 			UISliderValue uISliderValue = (UISliderValue)obj;
 			UILabel lbValue = uISliderValue.lbValue;
