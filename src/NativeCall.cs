@@ -344,16 +344,16 @@ public class NativeCall : MonoBehaviour
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call(methodName, args);
     }
-    private static T CallMgr<T>(string mgrGeter, string mgrMethod, params object[] args)
+    private static T CallMgr<T>(string mgrGetter, string mgrMethod, params object[] args)
     {
         AndroidJavaObject mgr = Call<AndroidJavaObject>("_getManagement");
-        AndroidJavaObject instance = mgr.Call<AndroidJavaObject>(mgrGeter);
+        AndroidJavaObject instance = mgr.Call<AndroidJavaObject>(mgrGetter);
         return instance.Call<T>(mgrMethod, args);
     }
-    private static void CallMgr(string mgrGeter, string mgrMethod, params object[] args)
+    private static void CallMgr(string mgrGetter, string mgrMethod, params object[] args)
     {
         AndroidJavaObject mgr = Call<AndroidJavaObject>("_getManagement");
-        AndroidJavaObject instance = mgr.Call<AndroidJavaObject>(mgrGeter);
+        AndroidJavaObject instance = mgr.Call<AndroidJavaObject>(mgrGetter);
         instance.Call(mgrMethod, args);
     }
     #endregion
@@ -515,8 +515,7 @@ public class NativeCall : MonoBehaviour
     #region 获得SIM卡信息
     public static string GetIMSI()
     {
-        string imsi = string.Empty;
-        return imsi;
+        return string.Empty;
     }
     #endregion
 
@@ -556,8 +555,7 @@ public class NativeCall : MonoBehaviour
     #region IP
     public static string GetIPAddress(string host)
     {
-        string ip = host + "&&" + "ipv4";
-        return ip;
+        return host + "&&" + "ipv4";
     }
     #endregion
 
@@ -617,7 +615,7 @@ public class NativeCall : MonoBehaviour
 	}
 	#endregion
 
-    #region AppsFlye
+    #region AppsFlyer
     public static void LogAFEvent(string eventName, string eventKey, string eventValue)
     {
         if (string.IsNullOrEmpty(eventKey))
@@ -669,21 +667,21 @@ public class NativeCall : MonoBehaviour
     {
         var encData = Encoding.Default.GetBytes(data);
         var b64 = Convert.ToBase64String(encData);
-        var _sign = XUtils.MD5(XNetwork.EventKey + b64);
-        _instance.StartCoroutine(NativeCall.DoEvent(_sign, data));        
+        var sign = XUtils.MD5(XNetwork.EventKey + b64);
+        _instance.StartCoroutine(NativeCall.DoEvent(sign, data));        
     }
 
     private static IEnumerator DoEvent(string sign, string data)
     {
-        WWWForm _form = new WWWForm();
-        _form.AddField("sign", sign);
-        _form.AddField("data", data);
-        WWW _www = new WWW(AppConfig.EventUrl, _form);
-        yield return _www;        
-        if (string.IsNullOrEmpty(_www.error))
+        WWWForm form = new WWWForm();
+        form.AddField("sign", sign);
+        form.AddField("data", data);
+        WWW www = new WWW(AppConfig.EventUrl, form);
+        yield return www;        
+        if (string.IsNullOrEmpty(www.error))
             XDebug.Log("Event report success:" + data);
         else
-            XDebug.Log("Event report failure:" + _www.error + ",  " + data);
+            XDebug.Log("Event report failure:" + www.error + ",  " + data);
     }
     #endregion
 

@@ -26,7 +26,7 @@ public class UIDebugView : MonoBehaviour
     /// </summary>
     private const int BTN_WIDTH = 120;
     /// <summary>
-    /// 按钮块高度
+    /// 按钮高度
     /// </summary>
     private const int BTN_HEIGHT = 45;
     /// <summary>
@@ -144,8 +144,8 @@ public class UIDebugView : MonoBehaviour
     /// <summary>
     /// 网络请求Scroll位置
     /// </summary>
-    Vector2[] networkScrols = new Vector2[4];
-    UIDebugView.LogData[] networkLogs = new UIDebugView.LogData[4];
+    Vector2[] networkScrolls = new Vector2[4];
+    LogData[] networkLogs = new LogData[4];
     Color fpsColor = Color.white;
 
     private Host host;
@@ -292,7 +292,7 @@ public class UIDebugView : MonoBehaviour
         log.stackTrace = stackTrace;
         if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
         {
-            log.logLevel = 2;
+            log.logLevel = (int)LogLevel.Error;
             logCounts[log.logLevel]++;
             EnqueueMsg(condition, "E");
             if (!isExpand)
@@ -303,29 +303,29 @@ public class UIDebugView : MonoBehaviour
         }
         else if (type == LogType.Warning)
         {
-            log.logLevel = 1;
+            log.logLevel = (int)LogLevel.Warning;
             logCounts[log.logLevel]++;
             EnqueueMsg(condition, "W");
         }
         else if (type == LogType.Log)
         {
-            log.logLevel = 0;
+            log.logLevel = (int)LogLevel.Info;
             logCounts[log.logLevel]++;
             EnqueueMsg(condition, "D");
         }
         logDatas.Add(log);
-        var pageCompare = currentPage == totalPage;
+        var wasOnLastPage = currentPage == totalPage;
         totalPage = Mathf.CeilToInt(1f * logDatas.Count / LOG_PAGE_SIZE);
-        if (pageCompare)
+        if (wasOnLastPage)
         {
             currentPage = totalPage;
         }
         //提示有日志提示和错误提示
-        if (logCounts[1] > 0)
+        if (logCounts[(int)LogLevel.Warning] > 0)
         {
             fpsColor = Color.yellow;
         }
-        if (logCounts[2] > 0)
+        if (logCounts[(int)LogLevel.Error] > 0)
         {
             fpsColor = Color.red;
         }
@@ -438,7 +438,7 @@ public class UIDebugView : MonoBehaviour
         {
             isExpand = false;
             fpsColor = Color.white;
-            logCounts[2] = 0;
+            logCounts[(int)LogLevel.Error] = 0;
         }
         GUILayout.EndHorizontal();
 
@@ -712,7 +712,7 @@ public class UIDebugView : MonoBehaviour
     /// <param name="index"></param>
     void DrawNetworkLog(int index)
     {
-        networkScrols[index] = GUILayout.BeginScrollView(networkScrols[index], "Box",
+        networkScrolls[index] = GUILayout.BeginScrollView(networkScrolls[index], "Box",
             GUILayout.Width((expandRect.width - BUFFER) / 2),
             GUILayout.Height((expandRect.height - BTN_GROUP_HEIGHT - BUFFER) / 2));
         if (networkLogs[index] != null)
@@ -1052,9 +1052,7 @@ public class UIDebugView : MonoBehaviour
             }
             if (!File.Exists(logFile))
             {
-                logStream = File.Create(logFile);
-                logStream.Close();
-                logStream = null;
+                File.Create(logFile).Close();
             }
             if (File.Exists(logFile))
             {
@@ -1124,7 +1122,7 @@ public class UIDebugView : MonoBehaviour
             }
             if (string.IsNullOrEmpty(message))
             {
-                Thread.Sleep(LOG_PAGE_SIZE);
+                Thread.Sleep(500);
             }
             else
             {
