@@ -69,9 +69,9 @@ public class LuaBehaviour : View {
             func = null;
         }
 
-        UIEventListener _listener = go.GetComponent<UIEventListener>();
-        if (_listener != null)
-            _listener.onClick = null;
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener != null)
+            listener.onClick = null;
     }
 
     public void ClearClick()

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll
 {
     private List<UISprite> mSprites = new List<UISprite>();
-    float[] ySpacing;
+    float[] yPos;
     float[] xPos;
     Vector2[,] vertsOffset;
     Vector3 tempPos;
@@ -19,7 +19,7 @@ public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll
         base.Awake();
         
         // Arrays are sized by childCount after base.Awake, which must have filled mChildren.
-        ySpacing = new float[childCount];
+        yPos = new float[childCount];
         xPos = new float[childCount];
         vertsOffset = new Vector2[childCount, VERTS_COUNT];
 
@@ -27,7 +27,7 @@ public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll
         {
             UISprite sprite = mChildren[i].GetComponent<UISprite>();
             mSprites.Add(sprite);
-            ySpacing[i] = mChildren[i].localPosition.y+transform.localPosition.y;
+            yPos[i] = mChildren[i].localPosition.y+transform.localPosition.y;
             xPos[i] = mChildren[i].localPosition.x;         
             for (int j=0; j<VERTS_COUNT; j++)
             {
@@ -40,30 +40,30 @@ public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll
 	{
         base.Move();
 
-        float sP, sY;
+        float rowFraction, childY;
         for (int i=0; i< childCount; i++)
         {
-            sY = mChildren[i].localPosition.y + transform.localPosition.y;
+            childY = mChildren[i].localPosition.y + transform.localPosition.y;
             // Finds the first reference row below the child's current y, starting at 1 so row j-1
             // always exists.
             for(int j = 1; j < childCount; j++)
             {
-                if (sY > ySpacing[j])
+                if (childY > yPos[j])
                 {                   
-                    // sP is the fraction of a row moved past row j: with rowSpacing 100, 30 above
+                    // rowFraction is the fraction of a row moved past row j: with rowSpacing 100, 30 above
                     // gives 0.3.
-                    sP = (sY - ySpacing[j]) / rowSpacing;
+                    rowFraction = (childY - yPos[j]) / rowSpacing;
                     for (int m = 0; m < VERTS_COUNT; m++)
                     {
                         // Only differing offsets are lerped, leaving equal vertices untouched.
                         if (vertsOffset[j, m]!= vertsOffset[j - 1, m])
-                         mSprites[i].SetVertexOffset(m, Vector2.Lerp(vertsOffset[j, m], vertsOffset[j - 1, m], sP));                       
+                         mSprites[i].SetVertexOffset(m, Vector2.Lerp(vertsOffset[j, m], vertsOffset[j - 1, m], rowFraction));                       
                     }
                     // x is only rewritten when adjacent rows differ, keeping straight columns
                     // untouched.
                     if (xPos[j-1] != xPos[j])
                     { 
-                        tempPos.x = sP * (xPos[j-1] - xPos[j]) + xPos[j];
+                        tempPos.x = rowFraction * (xPos[j-1] - xPos[j]) + xPos[j];
                         tempPos.y = mChildren[i].localPosition.y;
                         mChildren[i].localPosition = tempPos;
                     }

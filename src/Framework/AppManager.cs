@@ -23,7 +23,7 @@ namespace Framework
             DontDestroyOnLoad(gameObject);
             Application.targetFrameRate = 60;
             _initialize = false;
-            _versionCode = Convert.ToInt32("250");
+            _versionCode = 250;
             _currentCode = PlayerPrefs.GetInt("com.milelio.rich", 0);
             CheckGameResource();
         }
@@ -83,7 +83,7 @@ namespace Framework
             }
 
             int state = 0;
-            DoTheadWork(() =>
+            DoThreadWork(() =>
             {
                 if (ZipFileUtility.Decompress(resfile, resPath))
                 {
@@ -202,7 +202,7 @@ namespace Framework
                 File.WriteAllBytes(outfile, www.bytes);
 
                 int state = 0;
-                DoTheadWork(() =>
+                DoThreadWork(() =>
                 {
                     if (ZipFileUtility.Decompress(outfile, dataPath))
                     {
@@ -301,7 +301,7 @@ namespace Framework
             }
         }
 
-        private void DoTheadWork(ThreadStart work)
+        private void DoThreadWork(ThreadStart work)
         {
             _thread = new Thread(work);
             _thread.Start();
@@ -352,7 +352,7 @@ namespace Framework
                 yield break;
             }
             yield return new WaitForEndOfFrame();
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.name = name;
             go.transform.parent = gameRoot;
             go.transform.localScale = Vector3.one;
@@ -411,7 +411,7 @@ namespace Framework
             {
                 yield break;
             }
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.name = name;
             go.transform.parent = gameRoot;
             go.transform.localScale = Vector3.one;
@@ -543,7 +543,7 @@ namespace Framework
                 File.WriteAllBytes(outfile, www.bytes);
 
                 int state = 0;
-                Thread _thread = DoTheadWork(() =>
+                Thread thread = DoThreadWork(() =>
                 {
                     if (ZipFileUtility.Decompress(outfile, dataPath))
                     {
@@ -566,9 +566,9 @@ namespace Framework
                     }
                     yield return 0;
                 }
-                if (_thread != null)
+                if (thread != null)
                 {
-                    _thread.Abort();
+                    thread.Abort();
                 }
                 if (state == 1)
                 {
@@ -590,7 +590,7 @@ namespace Framework
             func.Dispose();
         }
 
-        private Thread DoTheadWork(ThreadStart work)
+        private Thread DoThreadWork(ThreadStart work)
         {
             Thread thread = new Thread(work);
             thread.Start();

@@ -14,12 +14,12 @@ namespace Framework
         private Transform _poolRoot;
         private GameObject _poolPrefab;
 
-        public GameObjectPool(string poolName, GameObject poolObjectPrefab, int initCount, int maxSize, Transform pool)
+        public GameObjectPool(string poolName, GameObject poolObjectPrefab, int initCount, int maxSize, Transform poolRoot)
         {
             _poolName = poolName;
             _poolSize = initCount;
             _maxSize = maxSize;
-            _poolRoot = pool;
+            _poolRoot = poolRoot;
             _poolPrefab = poolObjectPrefab;
 
             for (int i = 0; i < initCount; i++)
@@ -43,7 +43,7 @@ namespace Framework
 
         private GameObject GameObjectInstance()
         {
-            return GameObject.Instantiate(_poolPrefab) as GameObject;
+            return GameObject.Instantiate(_poolPrefab);
         }
 
         public GameObject NextAvailableObject()
@@ -70,12 +70,12 @@ namespace Framework
             return go;
         }
 
-        public void RecycleObjectToPool(string pool, GameObject po)
+        public void RecycleObjectToPool(string poolName, GameObject go)
         {
-            if(_poolName.Equals(pool) && _lstAvailableIds.Count >= _maxSize && !_dicAvailableObjs.ContainsKey(po.GetInstanceID()))
-                GameObject.Destroy(po); // the pool is full
-            else if(_poolName.Equals(pool))
-                AddObjectToPool(po);
+            if(_poolName.Equals(poolName) && _lstAvailableIds.Count >= _maxSize && !_dicAvailableObjs.ContainsKey(go.GetInstanceID()))
+                GameObject.Destroy(go); // the pool is full
+            else if(_poolName.Equals(poolName))
+                AddObjectToPool(go);
             else
                 Debug.LogError("ReturnObjectToPool Error:" + _poolName);
         }

@@ -52,12 +52,12 @@ namespace Framework
             {
                 while (mEvents.Count > 0)
                 {
-                    KeyValuePair<int, ByteBuffer> _event;
+                    KeyValuePair<int, ByteBuffer> socketEvent;
                     lock (m_lockObject)
                     {
-                        _event = mEvents.Dequeue();
+                        socketEvent = mEvents.Dequeue();
                     }
-                    luaMgr.CallLua("Network.OnSocket", _event.Key, _event.Value);
+                    luaMgr.CallLua("Network.OnSocket", socketEvent.Key, socketEvent.Value);
                 }
             }
         }

@@ -48,25 +48,25 @@ namespace Framework
             }
         }
 
-        private void SetView(bool isLogin)
+        private void SetView(bool isLobby)
         {
-            loginBackground.SetActive(!isLogin);
-            lobbyBackground.SetActive(isLogin);
+            loginBackground.SetActive(!isLobby);
+            lobbyBackground.SetActive(isLobby);
         }
 
         private void SetMoreView(bool isShow)
         {
             if (moreGameBackground != null)
             {
-                if (isShow == true)
+                if (isShow)
                 {
                     lobbyBackground.transform.localPosition = new Vector3(0f, 0f, 100000);
-                    moreGameBackground.transform.localPosition = new Vector3(0f, 0f, 0f);
+                    moreGameBackground.localPosition = new Vector3(0f, 0f, 0f);
                 }
                 else
                 {
                     lobbyBackground.transform.localPosition = new Vector3(0f, 0f, 0f);
-                    moreGameBackground.transform.localPosition = new Vector3(0f, 0f, 100000);
+                    moreGameBackground.localPosition = new Vector3(0f, 0f, 100000);
                 }
             }
         }

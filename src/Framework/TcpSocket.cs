@@ -15,7 +15,7 @@ namespace Framework {
         const int MaxRead = 16384;
         Action<int, byte[]> _reader = null;
 
-        NetworkStream _outStream;
+        NetworkStream _stream;
         TcpClient _socket;
         byte[] _buffer;
         int _offset;
@@ -65,7 +65,7 @@ namespace Framework {
         public void Send(byte[] bytes) {
             if (_socket != null && _socket.Connected) {
                 try {
-                    _outStream.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), null);
+                    _stream.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), null);
                 } catch (Exception e) {
                     XDebug.Log(e.Message);
                     Read((int)SocketState.Error);
@@ -104,8 +104,8 @@ namespace Framework {
                 _offset = 0;
                 Read((int)SocketState.Connect);
                 try {
-                    _outStream = _socket.GetStream();
-                    _outStream.BeginRead(_buffer, _offset, MaxRead - _offset, new AsyncCallback(OnRead), _socket);
+                    _stream = _socket.GetStream();
+                    _stream.BeginRead(_buffer, _offset, MaxRead - _offset, new AsyncCallback(OnRead), _socket);
                 } catch(Exception e) {
                     XDebug.Log(e.Message);
                     Read((int)SocketState.Error);
@@ -139,7 +139,7 @@ namespace Framework {
 
         void OnWrite(IAsyncResult asr) {
             try {
-                _outStream.EndWrite(asr);
+                _stream.EndWrite(asr);
             } catch (Exception e) {
                 XDebug.Log(e.Message);
             }
@@ -185,9 +185,9 @@ namespace Framework {
         int Verify(BinaryReader reader) {
            
             ushort packLength = (ushort)IPAddress.NetworkToHostOrder(reader.ReadInt16());
-            byte validateFrist = reader.ReadByte();
+            byte validateFirst = reader.ReadByte();
             byte validateLast  = reader.ReadByte();
-            if(validateFrist == 0x59 && validateLast == 0x44){
+            if(validateFirst == 0x59 && validateLast == 0x44){
                 return packLength;
             }
             return 0;

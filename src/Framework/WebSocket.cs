@@ -170,9 +170,9 @@ namespace Framework {
         int Verify(BinaryReader reader) {
 
             ushort packLength = (ushort)IPAddress.NetworkToHostOrder(reader.ReadInt16());
-            byte validateFrist = reader.ReadByte();
+            byte validateFirst = reader.ReadByte();
             byte validateLast = reader.ReadByte();
-            if (validateFrist == 0x59 && validateLast == 0x44) {
+            if (validateFirst == 0x59 && validateLast == 0x44) {
                 return packLength;
             }
             return 0;
