@@ -69,8 +69,8 @@ namespace Game.Billiards
                     UpdateAngleView(adjData.eventData, true);
                     break;
                 case "Adjust_Shoot_Power":
-                    EventData<string, float> disData = (EventData<string, float>)data;
-                    UpdatePowerView(disData.eventData);
+                    EventData<string, float> powerData = (EventData<string, float>)data;
+                    UpdatePowerView(powerData.eventData);
                     break;
                 case "Adjust_Shoot_Point":
                     EventData<string, Vector3> pointData = (EventData<string, Vector3>)data;
@@ -91,16 +91,16 @@ namespace Game.Billiards
                     else Show();
                     break;
                 case "Server_Freedom_Drag":
-                    EventData<string, bool> sFreeData = (EventData<string, bool>)data;
-                    if (!sFreeData.eventData) ServerHide();
+                    EventData<string, bool> serverFreeData = (EventData<string, bool>)data;
+                    if (!serverFreeData.eventData) ServerHide();
                     else ServerShow();
                     break;
                 case "Ball_In_Pocket":
-                    EventData<string, int, int> ptData = (EventData<string, int, int>)data;
+                    EventData<string, int, int> pocketData = (EventData<string, int, int>)data;
                     // Numbers are announced only outside snooker and single games, and never for
                     // ball 0.
-                    if (ballMgr.gamePlay != GamePlay.Snooker && ballMgr.gameType != GameType.Single && ptData.eventData1 != 0) SoundHelper.PlayNumber(ptData.eventData1);
-                    CallLua(OnPocket, ptData.eventData1, ptData.eventData2);
+                    if (ballMgr.gamePlay != GamePlay.Snooker && ballMgr.gameType != GameType.Single && pocketData.eventData1 != 0) SoundHelper.PlayNumber(pocketData.eventData1);
+                    CallLua(OnPocket, pocketData.eventData1, pocketData.eventData2);
                     break;
                 case "Server_Cue_Vector":
                     EventData<string, float> angleData = (EventData<string, float>)data;
@@ -120,16 +120,15 @@ namespace Game.Billiards
                     Hide();
                     break;
                 case "Viseble_AimLine":
-                    EventData<string, bool> idData = (EventData<string, bool>)data;
-                    VisebleAimLine(idData.eventData);
+                    EventData<string, bool> aimLineData = (EventData<string, bool>)data;
+                    VisebleAimLine(aimLineData.eventData);
                     break;
                 case "Server_GetInfo_CueAndWhiteBall":
-                    Vector3 curPos = ballCue.localPosition;
-                    CallLua(OnGetCueAndWhiteInfo, curPos);
+                    CallLua(OnGetCueAndWhiteInfo, ballCue.localPosition);
                     break;
                 case "Server_CueAndLine_Alpha":
-                    EventData<string, float, float> zzData = (EventData<string, float, float>)data;
-                    SetCueAndLineAlpha(zzData.eventData1, zzData.eventData2);
+                    EventData<string, float, float> alphaData = (EventData<string, float, float>)data;
+                    SetCueAndLineAlpha(alphaData.eventData1, alphaData.eventData2);
                     break;
                 case "Active_CueFire":
                     EventData<string, bool> fireData = (EventData<string, bool>)data;
@@ -252,15 +251,15 @@ namespace Game.Billiards
                 if (touch == null || Camera.main == null) return;
 
                 Vector3 last = Camera.main.ScreenToWorldPoint(touch.pos - touch.delta);
-                Vector3 batt = Camera.main.ScreenToWorldPoint(touch.pos);
+                Vector3 current = Camera.main.ScreenToWorldPoint(touch.pos);
                 // Z is flattened so the angle is measured in the table plane only.
-                last.z = batt.z = 0;
+                last.z = current.z = 0;
 
                 Vector3 toLast = last - whitePos;
-                Vector3 toBatt = batt - whitePos;
+                Vector3 toCurrent = current - whitePos;
 
-                Vector3 cross = Vector3.Cross(toLast, toBatt);
-                float angle = Vector3.Angle(toLast, toBatt) * sensitivity;
+                Vector3 cross = Vector3.Cross(toLast, toCurrent);
+                float angle = Vector3.Angle(toLast, toCurrent) * sensitivity;
                 // Vector3.Angle is unsigned; the z of the cross product gives the turn direction.
                 ballCue.RotateAround(whitePos, Vector3.forward, cross.z < 0 ? -angle : angle);
                 UpdateLineView();
@@ -319,7 +318,7 @@ namespace Game.Billiards
             int ballCount = balls.Count;
             for (int i = 0; i < ballCount; i++)
             {
-                LogicalBall ball = (LogicalBall)balls[i];
+                LogicalBall ball = balls[i];
                 // The white ball (number 0) and balls off the table can never be selected.
                 if (ball.number == 0 || ball.state != (uint)BallState.OnTable) continue;
 

@@ -3,12 +3,12 @@ using UnityEngine;
 namespace Game.Billiards
 {
     //事件名添加在这里
+    /// <summary>
+    /// Event names used as message keys; a listener only fires if its key string matches
+    /// exactly, so renaming a value breaks every subscriber that uses the literal.
+    /// </summary>
     public class BallEvent
     {
-        /// <summary>
-        /// Event names used as message keys; a listener only fires if its key string matches
-        /// exactly, so renaming a value breaks every subscriber that uses the literal.
-        /// </summary>
         public const string Single_Update = "Single_Update";
         public const string Billiards_Cue_Drag = "Billiards_Cue_Drag";
         public const string Quick_Cue_Vector = "Quick_Cue_Vector";

@@ -42,8 +42,8 @@ namespace Game.Billiards
         public GamePlay gamePlay { get { return _gamePlay; } set { _gamePlay = value; } }
         public GameType gameType { get { return _gameType; } set { _gameType = value; } }
         /// <summary>
-        /// Assigning broadcasts GameState_Changed; writing _gameState directly, as NextGame and
-        /// DoCollision's check do, skips the broadcast.
+        /// Assigning broadcasts GameState_Changed; writing _gameState directly, as NextGame does,
+        /// skips the broadcast.
         /// </summary>
         public GameState gameState { get { return _gameState; } set { _gameState = value; messager.Broadcast(BallEvent.GameState_Changed); } }
         public string usingCueName { get { return _usingCueName; } set { _usingCueName = value; messager.Broadcast(BallEvent.Set_Using_Cue); } }
@@ -80,9 +80,8 @@ namespace Game.Billiards
             _balls = new LogicalBall[Table.BALLS_COUNT];
             for (int i = 0; i < Table.BALLS_COUNT; i++)
             {
-                // Relies on Table.onTableBalls holding at least BALLS_COUNT entries that are
-                // LogicalBall; the cast throws otherwise.
-                _balls[i] = (LogicalBall)Table.onTableBalls[i];
+                // Relies on Table.onTableBalls holding at least BALLS_COUNT entries.
+                _balls[i] = Table.onTableBalls[i];
             }
         }
 
@@ -135,14 +134,14 @@ namespace Game.Billiards
         /// </summary>
         public void DoCollision(float time)
         {
-            bool exist = false;
+            bool moving = false;
 
             if (_gameState == GameState.Rolling)
-                exist = GameEngine.Running(time);
+                moving = GameEngine.Running(time);
 
             // The round ends only when the engine reports no motion and no ball is still dropping;
             // the non-short-circuit & still evaluates both operands.
-            if (_gameState == GameState.Rolling && !exist & !DoChecking())
+            if (_gameState == GameState.Rolling && !moving & !DoChecking())
             {
                 OnRoundEnd();
                 gameState = GameState.Stoping;
@@ -158,7 +157,7 @@ namespace Game.Billiards
             // loop never returns.
             while (_gameState == GameState.Rolling)
             {
-                DoCollision((float)(Config.ENGINE_CYCLE_TIME));
+                DoCollision((float)Config.ENGINE_CYCLE_TIME);
             }
         }
 
@@ -172,9 +171,9 @@ namespace Game.Billiards
             for (int i = 0; i < Table.BALLS_COUNT; i++)
             {
                 LogicalBall ball = _balls[i];
-                // State 2 marks a ball falling into a pocket; the loop reports true while any is
-                // still falling.
-                if (ball.state != 2)
+                // PocketedDrop marks a ball falling into a pocket; the loop reports true while any
+                // is still falling.
+                if (ball.state != (uint)BallState.PocketedDrop)
                 {
                     continue;
                 }
@@ -196,9 +195,9 @@ namespace Game.Billiards
         /// </summary>
         public void OnRoundEnd()
         {
-            // A white ball not on the table (state other than 1) in single play gives ball in
-            // hand: anywhere for eight-ball, the D area for snooker.
-            if (IsSingleGame() && _whiteBall.state != 1)
+            // A white ball not on the table (state other than OnTable) in single play gives ball
+            // in hand: anywhere for eight-ball, the D area for snooker.
+            if (IsSingleGame() && _whiteBall.state != (uint)BallState.OnTable)
             {
                 switch (_gamePlay)
                 {
@@ -414,7 +413,7 @@ namespace Game.Billiards
             for (var j = 0; j < length; j += 2)
             {
                 LogicalBall ball = _balls[j / 2];
-                if (ball.state == 1)
+                if (ball.state == (uint)BallState.OnTable)
                 {
                     ballsPos[j] = ball.position.x;
                     ballsPos[j + 1] = ball.position.y;
@@ -443,9 +442,9 @@ namespace Game.Billiards
                 // instead of being placed.
                 if (ballsPos[j] != 100000d)
                 {
-                    if (ball.state != 1)
+                    if (ball.state != (uint)BallState.OnTable)
                     {
-                        ball.state = 1;
+                        ball.state = (uint)BallState.OnTable;
                     }
                     ball.position.reset(ballsPos[j], ballsPos[j + 1]);
                     ball.velocity.reset(0, 0);
@@ -499,8 +498,8 @@ namespace Game.Billiards
                     _pocketBalls.AddBall(ball, _gameTarget);
                     break;
                 case GamePlay.Snooker:
-                    // Snooker balls go straight to state 3 instead of into baskets.
-                    ball.state = 3;//斯诺克球直接进袋，不用腾出，太空间
+                    // Snooker balls go straight to PocketedRoll instead of into baskets.
+                    ball.state = (uint)BallState.PocketedRoll;//斯诺克球直接进袋，不用腾出，太空间
                     break;
             }
         }

@@ -26,7 +26,7 @@ namespace Game.Billiards
             // Relies on the object name holding the ball number after an underscore, and uses that
             // number as an index into Table.onTableBalls.
             int number = int.Parse(name.Split('_')[1]);
-            _ball = (LogicalBall)Table.onTableBalls[number];
+            _ball = Table.onTableBalls[number];
             _transform = transform;
             _shadow = transform.parent.Find("shadow_" + number);
             _target = transform.parent.Find("target_" + number);

@@ -23,8 +23,8 @@ namespace Game.Billiards
                     OnGameStateChanged();
                     break;
                 case "Set_Target_Prompt":
-                    EventData<string, bool> idData = (EventData<string, bool>)data;
-                    if (idData.eventData)
+                    EventData<string, bool> promptData = (EventData<string, bool>)data;
+                    if (promptData.eventData)
                         PlayTargetEffect();
                     else
                         StopTargetEffect();
@@ -34,10 +34,10 @@ namespace Game.Billiards
                     PlaySelectEffct(pointData.eventData);
                     break;
                 case "Set_Ball_Target_Promt":
-                    EventData<string, int> balldData = (EventData<string, int>)data;
+                    EventData<string, int> ballData = (EventData<string, int>)data;
                     // -1 means clear all highlights instead of marking one ball.
-                    if (balldData.eventData != -1)
-                        PlayTargetEffect(balldData.eventData);
+                    if (ballData.eventData != -1)
+                        PlayTargetEffect(ballData.eventData);
                     else
                         StopTargetEffect();
                     break;

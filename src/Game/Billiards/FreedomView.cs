@@ -44,8 +44,8 @@ namespace Game.Billiards
                     }
                     break;
                 case "Freedom_Move":
-                    EventData<string, Vector3> fData = (EventData<string, Vector3>)data;
-                    UpdatePosition(fData.eventData);
+                    EventData<string, Vector3> freeMoveData = (EventData<string, Vector3>)data;
+                    UpdatePosition(freeMoveData.eventData);
                     break;
                 case "GameState_Changed":
                     OnGameStateChanged();
@@ -55,15 +55,15 @@ namespace Game.Billiards
                     FreedomMove(moveData.eventData);
                     break;
                 case "Server_Freedom_Drag":
-                    EventData<string, bool> dData = (EventData<string, bool>)data;
-                    if (dData.eventData && !ballMgr.IsSelfRound())
+                    EventData<string, bool> serverDragData = (EventData<string, bool>)data;
+                    if (serverDragData.eventData && !ballMgr.IsSelfRound())
                     {
                         dragHand.SetVisible(false);
                     }
                     break;
                 case "Freedom_Active":
-                    EventData<string, bool> aData = (EventData<string, bool>)data;
-                    ActiveFreedom(aData.eventData);
+                    EventData<string, bool> activeData = (EventData<string, bool>)data;
+                    ActiveFreedom(activeData.eventData);
                     break;
             }
         }

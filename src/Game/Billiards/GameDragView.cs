@@ -51,12 +51,12 @@ namespace Game.Billiards
         private bool IsFreedomTouch()
         {
             UICamera.MouseOrTouch touch = UICamera.currentTouch;
-            Vector3 mPoint = Camera.main.ScreenToWorldPoint(touch.pos);
-            mPoint.z = 0;
+            Vector3 touchPoint = Camera.main.ScreenToWorldPoint(touch.pos);
+            touchPoint.z = 0;
 
             // The press counts as on the cue ball when it lands within 50 world units of it,
             // because 50 squared is 2500.
-            return (mPoint - ballMgr.GetWhitePosition()).sqrMagnitude < 2500;
+            return (touchPoint - ballMgr.GetWhitePosition()).sqrMagnitude < 2500;
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace Game.Billiards
     }
 
     /// <summary>
-    /// 斯诺克目标球. None must be 0 (SnookerBallsView tests the int value).
+    /// 斯诺克目标球
     /// </summary>
     public enum SnookerTarget
     {

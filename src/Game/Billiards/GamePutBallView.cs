@@ -39,7 +39,7 @@ namespace Game.Billiards
 			// The animation waits one frame before resetting the box position, scale and alpha.
 			yield return new WaitForEndOfFrame();
 
-			this.putBallBox.transform.position = new Vector3(378f,0f,0f);
+			this.putBallBox.transform.position = new Vector3((float)Config.PUT_BALL_START_X,0f,0f);
 			Extension.SetAlpha(this.putBallHand.transform, 0f);
 			Extension.SetScale(this.putBallBox.transform, Vector3.one);
 			Extension.SetAlpha(this.putBallBox.transform, 1f);
@@ -78,7 +78,7 @@ namespace Game.Billiards
         {
             // The box moves 500 units per second of time to the left along x. y and z are forced
             // to 0.
-            var x = this.putBallBox.transform.position.x + -500f * time;
+            var x = this.putBallBox.transform.position.x + -Config.PUT_BALL_SPEED * time;
             this.putBallBox.transform.position = new Vector3((float)x,0,0);
         }
 	}

@@ -14,7 +14,7 @@ namespace Game.Billiards
         {
             // Physics steps only while balls are rolling. In single-player mode the obstruct-ball
             // check runs after every step.
-            if (ballMgr.gameState.Equals(GameState.Rolling))
+            if (ballMgr.gameState == GameState.Rolling)
             {
                 ballMgr.DoCollision(Time.deltaTime);
 

@@ -79,7 +79,7 @@ namespace Game.Billiards
                 }
             }
             // The payload is true once groups are assigned.
-            AppSystem.app.messager.Broadcast(BallEvent.Basket_Divide, !(target == GameTarget.None));
+            AppSystem.app.messager.Broadcast(BallEvent.Basket_Divide, target != GameTarget.None);
         }
 
         /// <summary>

@@ -26,12 +26,12 @@ namespace Game.Billiards
         {
             // This requires a name in the form prefix_N, where N indexes Table.onTableBalls and
             // matches the overlay names.
-            int num = int.Parse(base.name.Split('_')[1]);
-            _ball = (LogicalBall)Table.onTableBalls[num];
+            int number = int.Parse(base.name.Split('_')[1]);
+            _ball = Table.onTableBalls[number];
             _transform = base.transform;
-            _shadow = base.transform.parent.Find("shadow_" + num);
-            _target = base.transform.parent.Find("target_" + num);
-            _specular = base.transform.parent.Find("specular_" + num);
+            _shadow = base.transform.parent.Find("shadow_" + number);
+            _target = base.transform.parent.Find("target_" + number);
+            _specular = base.transform.parent.Find("specular_" + number);
 
             _position.z = 0f;
 
@@ -81,16 +81,16 @@ namespace Game.Billiards
             {
                 _position = _ball.position.ToVector3(_position.z);
                 _transform.position = _position;
-                double[] array = Matrix3D.Matrix2Quat(_ball.rotation);
-                _transform.rotation = new Quaternion((float)array[0],
-                    (float)array[1], (float)array[2], (float)array[3]);
+                double[] rotate = Matrix3D.Matrix2Quat(_ball.rotation);
+                _transform.rotation = new Quaternion((float)rotate[0],
+                    (float)rotate[1], (float)rotate[2], (float)rotate[3]);
                 _shadow.position = _transform.position;
                 //表现阴影
-                float x = Mathf.InverseLerp(-450f, 450f, _shadow.position.x);
-                float y = Mathf.InverseLerp(-220f, 220f, _shadow.position.y);
-                float x2 = Mathf.Lerp(-5f, 5f, x);
-                float y2 = Mathf.Lerp(-3f, 3f, y);
-                _shadow.position += new Vector3(x2, y2, 0f);
+                float tX = Mathf.InverseLerp(-450f, 450f, _shadow.position.x);
+                float tY = Mathf.InverseLerp(-220f, 220f, _shadow.position.y);
+                float offsetX = Mathf.Lerp(-5f, 5f, tX);
+                float offsetY = Mathf.Lerp(-3f, 3f, tY);
+                _shadow.position += new Vector3(offsetX, offsetY, 0f);
 
                 _specular.position = _transform.position;
                 _specular.SetLocalZ(30f);

@@ -33,8 +33,8 @@ namespace Game.Billiards
             // specular and target under BallsPool. A missing child throws.
             for (int i = 0; i < 16; i++)
             {
-                var tmp = transform.Find("BallsPool/ball_" + i).gameObject;
-                resBalls.Add(i, tmp);
+                var go = transform.Find("BallsPool/ball_" + i).gameObject;
+                resBalls.Add(i, go);
             }
             var red = transform.Find("BallsPool/ball_" + RedValue).gameObject;
             resBalls.Add(RedValue, red);
@@ -69,20 +69,20 @@ namespace Game.Billiards
                 for (int i = 0; i < len; i++)
                 {
                     LogicalBall ball = balls[i];
-                    var ballValue = i * 3;
+                    var index = i * 3;
                     // A partial triple at the end would read past the array.
-                    if (ballsLen > ballValue) //init center balls  
+                    if (ballsLen > index) //init center balls  
                     {
                         ball.state = (int)BallState.OnTable;
-                        ball.position.reset(ballsPos[ballValue + 1], ballsPos[ballValue + 2]);
+                        ball.position.reset(ballsPos[index + 1], ballsPos[index + 2]);
                         ball.velocity.reset(0, 0);
                         ball.rotation.reset();
                         ball.w.reset(0, 0, 0);
 
                         // Black balls are registered as obstructions and red balls as targets.
                         // Other types are drawn only.
-                        var ballType = (int)ballsPos[ballValue]; //20 red,50 black
-                        CreateBall(i, ballType, new Vector2((float)ballsPos[ballValue + 1], (float)ballsPos[ballValue + 2]));
+                        var ballType = (int)ballsPos[index]; //20 red,50 black
+                        CreateBall(i, ballType, new Vector2((float)ballsPos[index + 1], (float)ballsPos[index + 2]));
                         switch (ballType)
                         {
                             case BlackValue: //障碍
@@ -113,19 +113,19 @@ namespace Game.Billiards
         /// </summary>
         protected void CreateBall(int number, int ballType, Vector2 pos)
         {
-            this.CteatRes("shadow_", number, ShadowValue, pos);
-            this.CteatRes("specular_", number, SpecularValue, pos);
-            this.CteatRes("target_", number, TargetValue, pos);
+            this.CreateRes("shadow_", number, ShadowValue, pos);
+            this.CreateRes("specular_", number, SpecularValue, pos);
+            this.CreateRes("target_", number, TargetValue, pos);
 
             var res = resBalls[ballType];
-            var tmp = GameObject.Instantiate(res) as GameObject;
-            tmp.transform.parent = base.transform;
-            tmp.transform.localScale = res.transform.localScale;
-            tmp.transform.rotation = res.transform.rotation;
-            tmp.transform.position = pos;
-            tmp.name = "ball_" + number;
+            var go = GameObject.Instantiate(res);
+            go.transform.parent = base.transform;
+            go.transform.localScale = res.transform.localScale;
+            go.transform.rotation = res.transform.rotation;
+            go.transform.position = pos;
+            go.name = "ball_" + number;
 
-            var ball = tmp.GetComponent<SingleBallView>();
+            var ball = go.GetComponent<SingleBallView>();
             ball.enabled = true;
             desBalls.Add(ball);
         }
@@ -137,19 +137,19 @@ namespace Game.Billiards
         /// <param name="number"></param>
         /// <param name="resValue"></param>
         /// <param name="pos"></param>
-        private void CteatRes(string resName, int number, int resValue, Vector2 pos)
+        private void CreateRes(string resName, int number, int resValue, Vector2 pos)
         {
             // Overlays are reused by name and never destroyed by ClearBalls, so a relayout creates
             // each overlay only once.
             if (base.transform.Find(resName + number) == null)
             {
                 var res = resBalls[resValue];
-                var tmp = GameObject.Instantiate(res) as GameObject;
-                tmp.transform.parent = base.transform;
-                tmp.transform.localScale = res.transform.localScale;
-                tmp.transform.rotation = res.transform.rotation;
-                tmp.transform.position = pos;
-                tmp.name = resName + number;
+                var go = GameObject.Instantiate(res);
+                go.transform.parent = base.transform;
+                go.transform.localScale = res.transform.localScale;
+                go.transform.rotation = res.transform.rotation;
+                go.transform.position = pos;
+                go.name = resName + number;
             }
         }
 

@@ -70,10 +70,10 @@ namespace Game.Billiards
             {
                 LogicalBall ball = GetBallsList()[j / 2];
                 //端开球再拿起放到新位置的坐标
-                if (ball.state != 1)
+                if (ball.state != (uint)BallState.OnTable)
                 {
                     AppSystem.app.messager.Broadcast(BallEvent.Single_PickUp_Ball, ball);
-                    ball.state = 1;
+                    ball.state = (uint)BallState.OnTable;
                 }
                 ball.position.reset(ballsPos[j], ballsPos[j + 1]);
                 ball.velocity.reset(0, 0);
@@ -91,7 +91,7 @@ namespace Game.Billiards
             for (var j = 0; j < length; j += 2)
             {
                 LogicalBall ball = GetBallsList()[j / 2];
-                if (ball.state == 1)
+                if (ball.state == (uint)BallState.OnTable)
                 {
                     ballsPos[j] = ball.position.x;
                     ballsPos[j + 1] = ball.position.y;

@@ -41,7 +41,7 @@ namespace Game.Billiards
             for (var j = 0; j < length; j += 2)
             {
                 LogicalBall ball = _targetBalls[j / 2];
-                if (ball.state == 1)
+                if (ball.state == (uint)BallState.OnTable)
                 {
                     ballsPos[j] = ball.position.x;
                     ballsPos[j + 1] = ball.position.y;
@@ -69,10 +69,10 @@ namespace Game.Billiards
 
                 if (idx < numbers.Length && ball.number == numbers[idx])
                 {
-                    if (ball.state != 1)
+                    if (ball.state != (uint)BallState.OnTable)
                     {
                         AppSystem.app.messager.Broadcast(BallEvent.Single_PickUp_Ball, ball);
-                        ball.state = 1;
+                        ball.state = (uint)BallState.OnTable;
                     }
 
                     ball.position.reset(ballsPos[j], ballsPos[j + 1]);

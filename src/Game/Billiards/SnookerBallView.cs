@@ -24,21 +24,21 @@ namespace Game.Billiards
 
         private void Start()
         {
-            int num = int.Parse(base.name.Split('_')[1]);
-            _ball = (LogicalBall)Table.onTableBalls[num];
+            int number = int.Parse(base.name.Split('_')[1]);
+            _ball = Table.onTableBalls[number];
             _transform = base.transform;
 
             // The overlays live in the sibling ShadowView, TargetView and SpecularView containers
             // of the grandparent, not next to the ball.
             var view = base.transform.parent.parent;
-            var tPobj = view.Find("ShadowView");
-            _shadow = tPobj.Find("shadow_" + num);
+            var overlayView = view.Find("ShadowView");
+            _shadow = overlayView.Find("shadow_" + number);
 
-            tPobj = view.Find("TargetView");
-            _target = tPobj.Find("target_" + num);
+            overlayView = view.Find("TargetView");
+            _target = overlayView.Find("target_" + number);
 
-            tPobj = view.Find("SpecularView");
-            _specular = tPobj.Find("specular_" + num);
+            overlayView = view.Find("SpecularView");
+            _specular = overlayView.Find("specular_" + number);
 
             _position.z = 0f;
 
@@ -82,16 +82,16 @@ namespace Game.Billiards
             {
                 _position = _ball.position.ToVector3(this._position.z);
                 _transform.position = _position;
-                double[] array = Matrix3D.Matrix2Quat(_ball.rotation);
-                _transform.rotation = new Quaternion((float)array[0],
-                    (float)array[1], (float)array[2], (float)array[3]);
+                double[] rotate = Matrix3D.Matrix2Quat(_ball.rotation);
+                _transform.rotation = new Quaternion((float)rotate[0],
+                    (float)rotate[1], (float)rotate[2], (float)rotate[3]);
                 _shadow.position = _transform.position;
                 //表现阴影
-                float x = Mathf.InverseLerp(-450f, 450f, _shadow.position.x);
-                float y = Mathf.InverseLerp(-220f, 220f, _shadow.position.y);
-                float x2 = Mathf.Lerp(-5f, 5f, x);
-                float y2 = Mathf.Lerp(-3f, 3f, y);
-                _shadow.position += new Vector3(x2, y2, 0f);
+                float tX = Mathf.InverseLerp(-450f, 450f, _shadow.position.x);
+                float tY = Mathf.InverseLerp(-220f, 220f, _shadow.position.y);
+                float offsetX = Mathf.Lerp(-5f, 5f, tX);
+                float offsetY = Mathf.Lerp(-3f, 3f, tY);
+                _shadow.position += new Vector3(offsetX, offsetY, 0f);
 
                 _specular.position = _transform.position;
                 _specular.SetLocalZ(30f);

@@ -76,7 +76,7 @@ namespace Game.Billiards
         {
             // Nothing is shown with no current target, outside online play, when the highlight
             // switch is off, or when it is already showing.
-            if ((int)ballMgr.snookerTarget == 0 ||
+            if (ballMgr.snookerTarget == SnookerTarget.None ||
                 ballMgr.gameType != GameType.Online ||
                 !switchShowTarget ||
                 this.isPlayingPrompt) 

@@ -2,21 +2,21 @@ namespace Game.Engine
 {
     public class BallCollisionPoint : CollisionPoint
     {
-        private LogicalBall m_cBall;
+        private LogicalBall _ball;
 
         /// <summary>
         /// base gets (time, dist), the order CollisionPoint takes and BBCollisionPoint passes.
         /// </summary>
         public BallCollisionPoint(LogicalBall ball, float time, float dist) : base(time, dist)
         {
-            m_cBall = ball;
+            _ball = ball;
         }
 
         #region Public Properties 
 
         public LogicalBall ball
         {
-            get { return m_cBall; }
+            get { return _ball; }
         }
 
         #endregion Public Properties 
