@@ -15,7 +15,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: hot update, asset packs, views and game scenes, pools, run from their calls on a booted app against
+/// Hot update, asset packs, views and game scenes, pools, run from their calls on a booted app against
 /// a local server; and the AppSystem and Messager rules they rest on.
 /// </summary>
 public class FrameworkTests : IDisposable
